@@ -1,0 +1,4 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure.Allgemein
+{
+    public delegate void AocStatusChanged();
+}

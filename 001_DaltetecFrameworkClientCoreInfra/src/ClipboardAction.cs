@@ -1,0 +1,9 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public enum ClipboardAction
+    {
+        None,
+        Cut,
+        Copy
+    }
+}

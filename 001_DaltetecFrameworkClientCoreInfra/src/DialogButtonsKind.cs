@@ -1,0 +1,12 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public enum DialogButtonsKind
+    {
+        None,
+        OK,
+        OKCancel,
+        YesNoCancel,
+        YesNo,
+        OKCancelApply
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public enum DialogResult
+    {
+        None,
+        Yes,
+        No,
+        Cancel
+    }
+}

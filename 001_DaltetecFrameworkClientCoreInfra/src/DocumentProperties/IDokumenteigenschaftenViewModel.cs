@@ -1,0 +1,7 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure.DocumentProperties
+{
+    public interface IDokumenteigenschaftenViewModel : IViewModel
+    {
+        ISupportDocumentProperties ViewModel { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public enum ExportElement
+    {
+        HeaderRow,
+        HeaderCell,
+        GroupHeaderCell,
+        Row,
+        Cell
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public interface IClientApplication
+    {
+        Guid AppGuid { get; }
+        void Logoff();
+        void LogOn(bool forceShow);
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public interface IContainerItem
+    {
+        IEnumerable<ITitledItem> Items { get; }
+        ITitledItem SelectedItem { get; }
+    }
+}

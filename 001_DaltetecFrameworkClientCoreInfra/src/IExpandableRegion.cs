@@ -1,0 +1,7 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public interface IExpandableRegion
+    {
+        bool SetRegionState(string regionName, bool newState);
+    }
+}

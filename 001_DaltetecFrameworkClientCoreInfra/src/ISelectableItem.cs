@@ -1,0 +1,9 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public interface ISelectableItem
+    {
+        bool IsSelectable { get; set; }
+
+        bool IsSelected { get; set; }
+    }
+}

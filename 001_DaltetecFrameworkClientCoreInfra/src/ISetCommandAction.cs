@@ -1,0 +1,9 @@
+using System;
+
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public interface ISetCommandAction
+    {
+        void SetCommandAction(string commandName, Action<object> execute);
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public interface ISetupTeardown
+    {
+        object SetupParameter { get; set; }
+        Task SetupAsync();
+        Task TeardownAsync();
+    }
+}

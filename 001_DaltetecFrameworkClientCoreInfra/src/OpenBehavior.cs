@@ -1,0 +1,11 @@
+using System;
+
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+	[Flags]
+	public enum OpenBehavior
+	{
+		Default,
+		ShowCompanyBrowserOnFail
+	}
+}

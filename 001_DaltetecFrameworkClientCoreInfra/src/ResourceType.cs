@@ -1,0 +1,11 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public enum ResourceType
+    {
+        None,
+        Initialize,
+        IsStreaming,
+        StreamingComplete,
+        StreamingCancelled
+    }
+}

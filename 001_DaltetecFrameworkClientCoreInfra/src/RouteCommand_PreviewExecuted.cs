@@ -1,0 +1,7 @@
+using System;
+
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    [Serializable]
+    public delegate void CommandExecutedEventHandler(Object sender, CommandExecutedEventArgs e);
+}

@@ -1,0 +1,8 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public enum StatusBarChangeKind
+    {
+        Identity,
+        LoadingStatus
+    }
+}

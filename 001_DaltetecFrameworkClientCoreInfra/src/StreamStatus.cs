@@ -1,0 +1,10 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public enum StreamStatus
+    {
+        None,
+        CancellationRequested,
+        Error,
+        Complete
+    }
+}

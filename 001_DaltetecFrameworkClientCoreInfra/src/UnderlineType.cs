@@ -1,0 +1,11 @@
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    public enum UnderlineType
+    {
+        None,
+        Single,
+        Double,
+        SingleAccounting,
+        DoubleAccounting
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Daltetec.Framework.Client.Core.Infrastructure
+{
+    [Flags]
+    public enum ViewState
+    {
+        None = 0,
+        Normal = 1,
+        Dummy = 2
+    }
+}
