@@ -4,6 +4,8 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
     {
         None,
         AskIfSave,
-        ForceSave
+        ForceSave,
+        CanClose,
+        CanCancel
     }
 }

@@ -50,6 +50,8 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         [EnumMember]
         Gallery,
         [EnumMember]
-        Separator
+        Separator,
+        [EnumMember]
+        RibbonDropdownSelectItem
     }
 }

@@ -7,6 +7,9 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         OKCancel,
         YesNoCancel,
         YesNo,
-        OKCancelApply
+        OKCancelApply,
+        Ok = OK,
+        OkCancel = OKCancel,
+        OkCancelShowNo = OKCancelApply + 1
     }
 }

@@ -10,6 +10,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         Exclamation,
         Warning,
         Information,
-        Asterisk
+        Asterisk,
+        Success
     }
 }

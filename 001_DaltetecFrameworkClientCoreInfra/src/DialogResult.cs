@@ -5,6 +5,9 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         None,
         Yes,
         No,
-        Cancel
+        Cancel,
+        Ok,
+        OK = Ok,
+        Show
     }
 }

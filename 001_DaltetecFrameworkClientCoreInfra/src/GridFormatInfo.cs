@@ -4,7 +4,6 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
     using System.Collections.Generic;
     using System.Windows.Media;
     using Telerik.Windows.Controls.GridView;
-    using Ws.Global;
 
     public class GridFormatInfo
     {

@@ -43,6 +43,11 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         ICommand SendToPdfCommand { get; }
 
         /// <summary>
+        /// Befehl zum Senden des jeweiligen Dokuments an AOC-Dokumente
+        /// </summary>
+        ICommand SendToAocDocsCommand { get; }
+
+        /// <summary>
         /// Befehl zum senden des jeweiligen Dokuments per Mail
         /// </summary>
         ICommand SendToEMailCommand { get; }

@@ -78,7 +78,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         Brush Background { get; set; }
     }
 
-    public interface IRibbonControl : IExecutableItem, ITitledItem, ILocalizedPropertyContainerProvider
+    public interface IRibbonControl : IExecutableItem, ITitledItem, ILocalizedPropertyContainerProvider, IVisibleItem
     {
         Guid UniqueRibbonPrefix { get; }
 

@@ -171,6 +171,11 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
           {
             Tree.SelectedItems.Add(item);
           }
+
+          if (item1 == item2 || item2 == null)
+          {
+            return true;
+          }
         }
 
         if (item.IsExpanded && MakeAnchorSelection(item1, item2, item.Children, ref selectionRunning, visited))
@@ -576,7 +581,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
       }
 
       IsExpanded = true;
-      IsVisible = true;
+      IsVisible = hasVisibleChildren || filters.All(IsRowVisible);
     }
 
     /// <summary>

@@ -4,6 +4,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
     {
         Single,
         Multiple,
-        Extended
+        Extended,
+        ExtendedMultiple
     }
 }

@@ -143,6 +143,20 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
             }
 
             break;
+
+          case NotifyCollectionChangedAction.Reset:
+            Stack<MultiSelectTreeGridItemViewModel> stack = new Stack<MultiSelectTreeGridItemViewModel>(Children);
+            while (stack.Count != 0)
+            {
+              MultiSelectTreeGridItemViewModel item = stack.Pop();
+              item.IsSelected = false;
+              foreach (MultiSelectTreeGridItemViewModel child in item.Children)
+              {
+                stack.Push(child);
+              }
+            }
+
+            break;
         }
       }
       finally

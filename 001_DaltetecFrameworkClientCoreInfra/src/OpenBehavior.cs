@@ -6,6 +6,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
 	public enum OpenBehavior
 	{
 		Default,
-		ShowCompanyBrowserOnFail
+		ShowCompanyBrowserOnFail,
+		NewWindow
 	}
 }

@@ -29,7 +29,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
          return serviceLocator.GetInstance<IViewManager>().ShowMessageBox(message, title, dialogButtons, image);
       }
 
-      public static string GetResourceString<T>(ILocalizedResourceProvider localizedResourceProvider, string resString)
+      public static string GetResourceString<T>(this ILocalizedResourceProvider localizedResourceProvider, string resString)
       {
          return localizedResourceProvider.GetString(resString, typeof(T).FullName);
       }

@@ -222,8 +222,8 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
          state.Dispose();
 
          var resourceType = status == StreamStatus.Complete
-               ? ResourceType.IsDone
-               : ResourceType.IsCanceled;
+               ? ResourceType.StreamingComplete
+               : ResourceType.StreamingCancelled;
 
          ResourceKey key = GetResourceKeyForStatusText(resourceType);
 

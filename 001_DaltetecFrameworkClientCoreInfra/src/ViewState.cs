@@ -7,6 +7,9 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
     {
         None = 0,
         Normal = 1,
-        Dummy = 2
+        Dummy = 2,
+        Exists = 4,
+        Inactive = 8,
+        DisplayProperties = 16
     }
 }

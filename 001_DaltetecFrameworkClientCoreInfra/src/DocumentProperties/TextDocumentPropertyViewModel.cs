@@ -46,7 +46,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.DocumentProperties
 
         protected override string GetValue()
         {
-            return CurrentValue.ToString();
+            return CurrentValue;
         }
 
         protected override void SetValue(string value)

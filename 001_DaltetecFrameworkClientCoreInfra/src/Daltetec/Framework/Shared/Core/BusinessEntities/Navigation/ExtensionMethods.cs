@@ -48,10 +48,10 @@ namespace Daltetec.Framework.Shared.Core.BusinessEntities.Navigation
                 settingsDocName = localizedResourceProvider.GetString(((INavigationItem)documentPoco.DocumentTemplate).ResxKeyTitle, ((INavigationItem)documentPoco.DocumentTemplate).ResxNameTitle);
             }
 
-            // The localized title is taken only when it equals DocumentName; in every other case,
-            // including a missing resource key, DocumentName is used.
+            // The localized title is taken whenever the template has one; without a resource key,
+            // or when it equals DocumentName anyway, DocumentName is used.
             if (settingsDocName is null || settingsDocName.IsNullOrEmpty() ||
-                settingsDocName != documentPoco.DocumentName)
+                settingsDocName == documentPoco.DocumentName)
             {
                 documentName = documentPoco.DocumentName;
             }

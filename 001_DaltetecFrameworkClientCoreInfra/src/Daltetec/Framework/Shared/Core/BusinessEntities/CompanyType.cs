@@ -1,0 +1,12 @@
+namespace Daltetec.Framework.Shared.Core.BusinessEntities
+{
+    public enum CompanyType
+    {
+        Company,
+        InsuranceFile,
+        Lawfirm,
+        Undefined,
+        Enterprise,
+        Person
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daltetec.Framework.Shared.Core.BusinessEntities
+{
+    /// <summary>
+    /// Zugriff auf die Werte des Primärschlüssels eines Objekts.
+    /// </summary>
+    public interface IPrimaryKeyInfo<T>
+    {
+        T this[int index] { get; }
+    }
+}

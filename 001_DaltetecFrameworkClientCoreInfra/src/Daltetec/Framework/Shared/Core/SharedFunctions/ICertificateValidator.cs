@@ -1,0 +1,9 @@
+namespace Daltetec.Framework.Shared.Core.SharedFunctions
+{
+    /// <summary>
+    /// Prüft das Serverzertifikat der Verbindung zum Anwendungsserver.
+    /// </summary>
+    public interface ICertificateValidator
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daltetec.Framework.Shared.Core.SharedFunctions
+{
+    public interface INavigationContextProvider
+    {
+        INavigationContext Context { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Daltetec.Framework.Shared.Core.SharedFunctions
+{
+    public interface IWindow
+    {
+    }
+}
