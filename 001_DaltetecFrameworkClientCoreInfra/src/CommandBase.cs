@@ -22,6 +22,12 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
 
         protected IViewManager ViewManager { get; private set; }
 
+        /// <summary>Der ServiceLocator des ViewModels.</summary>
+        protected Microsoft.Practices.ServiceLocation.IServiceLocator ServiceLocator
+        {
+            get { return ViewModel.ServiceLocator; }
+        }
+
         protected ILocalizedResourceProvider LocalizedResourceProvider { get; private set; }
 
         public event EventHandler CanExecuteChanged

@@ -84,17 +84,16 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         }
 
         /// <summary>
-        /// Übernimmt die POCO, füllt die Eigenschaften (Initialize()) und setzt IsDirty zurück.
+        /// Übernimmt die POCO und setzt IsDirty zurück; die Ableitung füllt danach ihre Eigenschaften aus ihr.
         /// </summary>
         public virtual void Initialize(TPoco poco)
         {
             Poco = poco;
-            Initialize();
             IsDirty = false;
         }
 
         /// <summary>
-        /// Füllt die Eigenschaften des ViewModels aus der Poco.
+        /// Initialisiert das ViewModel ohne POCO (die Ableitungen rufen Initialize(null)).
         /// </summary>
         public virtual void Initialize()
         {

@@ -15,6 +15,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         private ICommand _SaveCommand;
         private ICommand _CompositeSaveCommand;
         private ICommand _InternalSaveCommand;
+        private IViewManager _ViewManager;
         private bool _IsSetupDone;
         private bool _IsTeardownDone;
 
@@ -24,6 +25,14 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         }
 
         public IServiceLocator ServiceLocator { get; private set; }
+
+        /// <summary>
+        /// Der IViewManager der Anwendung, beim ersten Zugriff aus dem ServiceLocator geholt.
+        /// </summary>
+        public IViewManager ViewManager
+        {
+            get { return _ViewManager ?? (_ViewManager = ServiceLocator.GetInstance<IViewManager>()); }
+        }
 
         /// <summary>
         /// Der ILocalizedResourceProvider der Anwendung, beim ersten Zugriff aus dem ServiceLocator geholt.

@@ -49,7 +49,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
         private Dictionary<System.Guid, NavigationItemViewModelBase> GetSingleInstanceTemplates()
         {
             var retVal = new Dictionary<System.Guid, NavigationItemViewModelBase>();
-            var navigationCmc = this.ServiceLocator.GetInstance<ClientModelCachesInterfaces.INavigationCmc>();
+            var navigationCmc = this.ServiceLocator.GetInstance<Daltetec.Framework.Client.Core.Infrastructure.ClientModelCachesInterfaces.INavigationCmc>();
             var viewModelsOfCurrentYear = navigationCmc.FindAllViewModels(document => document.FolderStructureType.EqualsAny(FolderStructureType.Document, FolderStructureType.DocumentWithSchedules) && document.DocumentTemplate.IsSingleInstance && document.CalendarYear == this.ViewModel.DocumentPoco.CalendarYear);
             foreach (var tmpViewModel in viewModelsOfCurrentYear)
             {
@@ -193,7 +193,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
                 ((DocumentViewModel)retVal).SetPoco(item);
             }
 
-            this.ServiceLocator.GetInstance<ClientModelCachesInterfaces.INavigationCmc>().PersistDocument(parentViewModel, (RegisterViewModelBase)null, retVal, PersistAction.Add);
+            this.ServiceLocator.GetInstance<Daltetec.Framework.Client.Core.Infrastructure.ClientModelCachesInterfaces.INavigationCmc>().PersistDocument(parentViewModel, (RegisterViewModelBase)null, retVal, PersistAction.Add);
             if (item.FolderStructureType.EqualsAny(FolderStructureType.Folder, FolderStructureType.Group))
             {
                 // Registers the new folder or group as a possible parent for later entries; a

@@ -43,12 +43,12 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
             {
                 if(_SelectedGroup != value)
                 {
-                    // Edit mode of the group being left is switched off only when
-                    // ValidateFilterGroupName returns a non-null result. Otherwise that group
-                    // stays in edit mode, which keeps InternalCanSave false.
+                    // Edit mode of the group being left is switched off (and the name saved) only
+                    // when ValidateFilterGroupName finds no clash. Otherwise that group stays in
+                    // edit mode, which keeps InternalCanSave false.
                     if (_SelectedGroup != null && _SelectedGroup.IsInEditMode)
                     {
-                        if (_SelectedGroup.ValidateFilterGroupName() != null)
+                        if (_SelectedGroup.ValidateFilterGroupName() == null)
                         {
                             _SelectedGroup.IsInEditMode = false;
                         }

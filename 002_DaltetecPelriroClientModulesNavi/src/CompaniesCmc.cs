@@ -9,7 +9,6 @@ using Daltetec.Framework.Shared.Core.BusinessEntities;
 using Daltetec.Framework.Shared.Core.BusinessEntities.Navigation;
 using Daltetec.Framework.Shared.Core.SharedFunctions;
 using Daltetec.Framework.Shared.Core.SharedFunctions.ContainerExtensions;
-using Daltetec.Framework.Shared.Core.System;
 using Daltetec.Pelriro.Client.Core.GlobalCmcs;
 using Daltetec.Pelriro.Shared.Core.Allgemein;
 using System;
@@ -22,7 +21,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Daltetec.Pelriro.Client.Core.Infrastructure;
-using Application = WAC.Applications.Global.Portal.Application;
 
 namespace Daltetec.Pelriro.Client.Modules.Navigation
 {
@@ -433,7 +431,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 
             Action legacyAction = () =>
             {
-                var navigationWindow = view.GetVisualAncestorOfType<Window>();
+                var navigationWindow = ((DependencyObject)view).GetVisualAncestorOfType<Window>();
 
                 childServiceLocator.RegisterInstance<Window>("LegacyShell", navigationWindow,
                                                                  LifetimePolicy.Global);

@@ -13,7 +13,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using System.Threading;
-using Daltetec.Pelriro.Shared.Core.Navigation;
 using Daltetec.Pelriro.Client.Core.Infrastructure;
 
 namespace Daltetec.Pelriro.Client.Modules.Navigation

@@ -227,7 +227,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 		{
 			AddValidationRule(expr, delegate(T x)
 			{
-				ValidationResult validationResult = rule.Validate(x, Thread.CurrentThread.CurrentUICulture);
+				System.Windows.Controls.ValidationResult validationResult = rule.Validate(x, Thread.CurrentThread.CurrentUICulture);
 				return (!validationResult.IsValid) ? validationResult.ErrorContent : null;
 			});
 		}

@@ -623,11 +623,13 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
       List<DocumentViewModel> openedDocuments = new List<DocumentViewModel>();
 
       int i = 0;
-      // i only advances for DocumentViewModel entries. Any other view model in the list would
-      // repeat the loop forever.
       while (i < allDocuments.Count)
       {
         DocumentViewModel cvm = allDocuments[i] as DocumentViewModel;
+        if (cvm == null)
+          {
+            i++;
+          }
         if (cvm != null)
           {
             cvm.OpenCommand.Execute(null);

@@ -171,6 +171,10 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 
         private NavigationItemViewModelBase GetResultImpl(string searchString, bool getNext)
         {
+            // The cursor stands behind the last returned hit, so stepping back skips that hit.
+            if (!getNext)
+                _ActualIndex -= 2;
+
             // After the last hit, or before the first one when stepping back, this returns null
             // once and resets to 0, so the next call starts again at the first hit.
             if (_ResultList.Count <= _ActualIndex || _ActualIndex < 0)
@@ -184,10 +188,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
             // does not move, so later calls stop on it.
             if(null != vm)
             {
-                if(getNext)
-                    _ActualIndex++;
-                else
-                    _ActualIndex--;
+                _ActualIndex++;
             }
             return vm;
         }

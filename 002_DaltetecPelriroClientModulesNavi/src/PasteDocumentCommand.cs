@@ -152,7 +152,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
       NavigationItemViewModelBase newItemViewModel = clipboardInfo.Item;
       ValidationResult result = ValidationResult.Ok;
 
-      if (!_PasteLink && newItemViewModel.DocumentPoco.DocumentTemplate.IsSingleInstance && clipboardInfo.Action == ClipboardAction.Move)
+      if (!_PasteLink && newItemViewModel.DocumentPoco.DocumentTemplate.IsSingleInstance && clipboardInfo.Action == ClipboardAction.Copy)
         result |= ValidationResult.SingleInstance;
 
       // Copying across calendar years is refused unless the item is an internal link.
@@ -162,7 +162,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
       if (!this.CheckPermission(newItemViewModel.DocumentPoco))
         result |= ValidationResult.NoPermission;
 
-      if (!CheckParent(newItemViewModel.DocumentPoco, ViewModel.DocumentPoco.Parent))
+      if (!CheckParent(newItemViewModel.DocumentPoco, ViewModel.DocumentPoco))
         result |= ValidationResult.WrongParent;
 
       return result;

@@ -28,6 +28,11 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
         /// <summary>
         /// Ausgabe als DOCX in zentrales AOC-Documents Archiv
         /// </summary>
-        AocDocs
+        AocDocs,
+
+        /// <summary>
+        /// Druckvorschau
+        /// </summary>
+        PrintPreview
     }
 }

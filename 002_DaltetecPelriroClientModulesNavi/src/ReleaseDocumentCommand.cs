@@ -42,9 +42,9 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 
       if (result.Successful)
       {
-        ViewModel.SetCheckedStateOfContextMenuViewModel();
-        ViewModel.SetIcon();
         ViewModel.ReleaseType = releaseType;
+        ViewModel.SetCheckedStateOfContextMenuViewModel();
+        ViewModel.SetIcon(null);
       }
       else
       {

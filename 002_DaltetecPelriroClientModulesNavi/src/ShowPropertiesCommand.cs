@@ -5,9 +5,7 @@ using Daltetec.Framework.Shared.Core.BasicServices;
 using Daltetec.Framework.Shared.Core.BusinessEntities.Navigation;
 using Daltetec.Framework.Shared.Core.SharedFunctions;
 using Daltetec.Pelriro.Client.Core.GlobalCmcs;
-using Daltetec.Framework.Shared.Core.System;
 using Microsoft.Practices.ServiceLocation;
-using Daltetec.Pelriro.Client.Core.Infrastructure.Events;
 
 namespace Daltetec.Pelriro.Client.Modules.Navigation
 {

@@ -13,7 +13,6 @@ using Microsoft.Practices.Composite.Presentation.Events;
 using Daltetec.Framework.Shared.Core.AccessControl;
 using Daltetec.Pelriro.Sys.Win32;
 using Microsoft.Win32;
-using Daltetec.Framework.Shared.Core.BusinessEntities.Allgemein;
 using Daltetec.Framework.Client.Core.Infrastructure.ClientModelCachesInterfaces;
 
 namespace Daltetec.Pelriro.Client.Modules.Navigation
@@ -482,7 +481,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 			if ( businessApplicationViewModel != null )
 			{
 				// register the document information to the view-model
-                viewModel.ServiceLocator.RegisterInstance(ViewModel.DocumentPoco, ContainerExtensions.LifetimePolicy.External);
+                viewModel.ServiceLocator.RegisterInstance(ViewModel.DocumentPoco, Daltetec.Framework.Shared.Core.SharedFunctions.ContainerExtensions.LifetimePolicy.External);
 
                 // setup the business-application (Pointer to Frame, Pointer to BusinessApplicationClass,...)
                 this.ServiceLocator.WriteLog(TraceEventType.Verbose, "{0}: vm.buildup", base.ViewModel.Title);

@@ -540,13 +540,14 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
             foreach (var year in yearsDeleted)
             {
                 // Only years still listed in CompanyYears are looked up. Their items are then
-                // removed from the drop-down list.
+                // removed from the drop-down list and from the ribbon.
                 if (_NavigationCmc.CurrentCompany.CompanyYears.Contains(year))
                 {
                     var codeDto = FindControlToDelete(year, _JahresauswahlRibbonControl);
                     if (codeDto != null)
                     {
                         _JahresauswahlDropDownViewModel.Items.Remove(codeDto);
+                        _JahresauswahlRibbonControl.CutChild(codeDto.RibbonModelElementId);
                         result = true;
                     }
                 }

@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using WAC.Applications.Global.Portal;
-using WAC.IO;
 using Daltetec.Pelriro.Utils.IO;
 
 namespace Daltetec.Pelriro.Fibu.BelegViewer
@@ -308,7 +307,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
                     info.ListIndex = Documents.IndexOf(info);
                 }
                 else
-                if (docName.Contains(@"\"))
+                if (docName.Contains(@"\") || docName.Contains(Path.DirectorySeparatorChar.ToString()))
                 {
                     // A path containing a backslash that CheckPfad does not recognize is skipped
                     // here; it neither falls through to the later branches nor counts as missed.

@@ -8,7 +8,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Daltetec.Pelriro.Sys.Common;
+using Resources = Daltetec.Pelriro.Sys.Common.Resources;
 
 namespace Daltetec.Pelriro.Fibu.BelegViewer
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using EVLEVIA.Record.Interface;
+using SBA.Record.Interface;
 using EVLEVIA.Viewer.Accessory.Elrovia;
 using Elrovia.Accounting.Records.Utils;
 

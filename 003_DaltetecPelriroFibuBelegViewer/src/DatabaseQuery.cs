@@ -120,10 +120,11 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
 			{
 				string query = @"UPDATE dbo.RE_BelegviewerOrdner 
 							   SET dbo.RE_BelegviewerOrdner.Aktiv = @Aktiv
-							   WHERE dbo.RE_BelegviewerOrdner.Ordner = @Ordner";
+							   WHERE dbo.RE_BelegviewerOrdner.Ordner = @Ordner
+							     AND dbo.RE_BelegviewerOrdner.Aktiv = @Mitarbeiter";
 
 				Database.ExecuteNonQuery(query, Database.GetParameter("Aktiv", 0),
-					Database.GetParameter("Ordner", ordner));
+					Database.GetParameter("Ordner", ordner), Database.GetParameter("Mitarbeiter", idUser));
 
 				return true;
 			}
@@ -147,6 +148,22 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
 						return dr.GetString("dcEntryKey");
 					}
 					else return "0";
+				}
+			}
+		}
+
+		/// <summary>
+		/// Methode ermittelt den Dokumentpfadnamen (die Dokumentart) eines Archiveintrags zur Archivnummer
+		/// </summary>
+		public static string GetDokPfadNameByArchivNumber(string archivnummer)
+		{
+			string query = "SELECT dcDokName FROM dbo.tSAPArchive WHERE dcBetreff = @archivnummer";
+
+			using (IDatabase dBase = new Daltetec.Pelriro.Utils.Database.Database(new Daltetec.Pelriro.Utils.Database.Settings()))
+			{
+				using (DataReaderHelper dr = dBase.ExecuteReaderHelper(query, CommandBehavior.SingleResult, dBase.GetParameter("archivnummer", archivnummer ?? string.Empty)))
+				{
+					return dr.DataReader.Read() ? dr.GetString("dcDokName") : string.Empty;
 				}
 			}
 		}

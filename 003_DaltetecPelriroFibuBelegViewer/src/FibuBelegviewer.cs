@@ -1,5 +1,3 @@
-using Daltetec.Pelriro.Fibu.BelegViewer.DatabaseProcedures;
-using Daltetec.Pelriro.Fibu.BelegViewer.Global;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -426,7 +424,7 @@ public class FibuBelegviewer
 
         _ParentHandle = new IntPtr(_parentHandle);
         _ParentWindowWrapper = new WindowWrapper(_ParentHandle);
-        _ViewerForm.Show(_ParentWindowWrapper);
+        _ViewerForm.Show((IWin32Window)Control.FromHandle(_ParentHandle) ?? _ParentWindowWrapper);
 
         _ViewerForm.LoadView();
 

@@ -15,7 +15,6 @@ using Daltetec.Pelriro.Utils;
 
 using WAC.Applications.Global.Base;
 using WAC.Applications.Global.Base.Xml;
-using WAC.Applications.Global.Portal.Class.DatabaseQuery;
 using Daltetec.Pelriro.Utils.IO;
 
 namespace Daltetec.Pelriro.Fibu.BelegViewer
@@ -189,6 +188,8 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
 
     public static int getMonat(string name)
     {
+      if (int.TryParse(name, out int nummer))
+        return nummer >= 1 && nummer <= 12 ? nummer : 0;
       int monat = 0;
       switch (name)
       {

@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Daltetec.Pelriro.Fibu.FrmAccountRecordExportLibrary;
 
 using Daltetec.Pelriro.Sys.Common.Resources;
 using Daltetec.Pelriro.Utils.Help;
@@ -86,7 +85,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
       this.Icon = ResourceManager.GetIcon(ImageConst.menu_fibu_belegvorschau, IconSize._16x16);
       VerzeichnisSuchenStd.Image = ResourceManager.GetIcon(ImageConst.folder_open, IconSize._16x16).ToBitmap();
       // The title suffix depends only on whether the mode is CheckValues.
-      if (_IDAnzeige == ViewMode.CheckValues)
+      if (_IDAnzeige == ViewMode.ViewOnly)
         this.Text = this.Text + @" Belege anzeigen";
       else
         this.Text = this.Text + @" Buchen vom Beleg";
@@ -269,7 +268,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
       _MitARC = false;
       // The archive is only considered outside CheckValues mode and for clients that have a
       // document management system.
-      if (_IDAnzeige != ViewMode.CheckValues && DatabaseQuery.MandatorHasDMS(_IDMandant))
+      if (_IDAnzeige != ViewMode.ViewOnly && DatabaseQuery.MandatorHasDMS(_IDMandant))
       {
         _MitARC = Helper.CheckArchivAngeschlossen();
       }
@@ -337,7 +336,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
         this.gbBuchenausSBSI.Visible = false;
 
         this.AnzahlBelegeStd.Enabled = options.CanSelectViewerCount;
-        if (_IDAnzeige == ViewMode.CheckValues)
+        if (_IDAnzeige == ViewMode.ViewOnly)
         {
           // Compact fixed-size layout for CheckValues: only the count and zoom remain, moved to
           // the top of the frame.
@@ -397,7 +396,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
           if (string.IsNullOrEmpty(txtordnerStd.Text))
           {
             Helper.MsgBox("Das Belegverzeichnis wurde nicht eingetragen." + Environment.NewLine + "Bitte tragen Sie dieses ein, oder wählen Sie ein Verzeichnis" +
-              Environment.NewLine + "über den Datei-Explorer aus.", MessageBoxIcon.Warning, this._Properties.AnzeigeArt);
+              Environment.NewLine + "über den Datei-Explorer aus.", MessageBoxIcon.Warning, this._IDAnzeige);
             return;
           }
           // The result is discarded here. OK checks the folder again.
@@ -415,7 +414,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
     {
       // Starts as FolderOk so that CheckValues mode and archive mode skip the folder checks.
       BelegViewer.CheckPfadResults controlResult = BelegViewer.CheckPfadResults.FolderOk;
-      if (_IDAnzeige != ViewMode.CheckValues & !rbArchiv.Checked)
+      if (_IDAnzeige != ViewMode.ViewOnly & !rbArchiv.Checked)
       {
         controlResult = myBV.CheckFolder(txtordnerStd.Text, _IDAnzeige, _IDUser, false);
 
@@ -461,14 +460,12 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
       }
 
       // After this, _Properties.Ordner holds the text box path.
+      string bisherigerOrdner = _Properties.Ordner;
       SetProperties(_Properties);
       if (!_MitARC)
       {
         if (BelegViewer.CheckPfadResults.FolderOk == controlResult)
         {
-          // Because SetProperties ran first, this releases this user's lock on the newly chosen
-          // folder before it is locked again.
-          DatabaseQuery.EntsperreOrdner(_Properties.Ordner, _IDUser);
           if (!DatabaseQuery.SperreOrdner(_IDUser, _IDMandant, txtordnerStd.Text))
           {
             // When the lock fails, the stale lock is cleared. A non-empty result is the name of
@@ -483,6 +480,9 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
               return;
             }
           }
+          // The folder used before is released once the new one is locked.
+          if (bisherigerOrdner != _Properties.Ordner)
+            DatabaseQuery.EntsperreOrdner(bisherigerOrdner, _IDUser);
         }
       }
 
@@ -621,19 +621,19 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
     {
       get
       {
-        if (_IDAnzeige == ViewMode.CheckValues)
+        if (_IDAnzeige == ViewMode.ViewOnly)
         {
           if (!_Properties.Archiv)
-            return (int)FrmBelegViewer2.HelpContext.BelegOeffnenEinstellungen;
+            return HelpContextIdentifier.PropertiesViewOnly;
           else
-            return (int)FrmBelegViewer2.HelpContext.BelegOeffnenEinstellungenSBSI;
+            return HelpContextIdentifier.PropertiesViewOnlyArchiv;
         }
         else
         {
           if (!_Properties.Archiv)
-            return (int)FrmBelegViewer2.HelpContext.BelegVomBelegEinstellungen;
+            return HelpContextIdentifier.PropertiesDocumentsFromFolder;
           else
-            return (int)FrmBelegViewer2.HelpContext.BelegVomBelegEinstellungenSBSI;
+            return HelpContextIdentifier.PropertiesDocumentsFromFolderArchiv;
         }
       }
     }

@@ -39,5 +39,20 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
     /// </summary>
     [XmlEnum("6")]
     XRechnung = 6,
+    /// <summary>
+    /// E-Rechnung (XRechnung-XML oder ZUGFeRD-PDF) im Record-Viewer
+    /// </summary>
+    [XmlEnum("7")]
+    XInvoiceViewer = 7,
+    /// <summary>
+    /// Kanzlei-Rechnungsdokument im Xenon-Viewer
+    /// </summary>
+    [XmlEnum("8")]
+    XInvoiceViewerXenon = 8,
+    /// <summary>
+    /// SmartConnect-Dokument im XML-Viewer
+    /// </summary>
+    [XmlEnum("9")]
+    XmlViewer = 9,
   }
 }

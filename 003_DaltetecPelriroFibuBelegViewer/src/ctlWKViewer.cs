@@ -10,9 +10,7 @@
  * CloseDocument frees the loaded content and raises the same before and after change events as
  * loading.
  */
-using DevExpress.Drawing;
 using DevExpress.Pdf;
-using DevExpress.Utils.DragDrop;
 using DevExpress.Utils.Menu;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -27,8 +25,6 @@ using SBA.ArchiveConnector;
 using SBA.Record.Interface;
 using SBA.RecordViewer;
 using Daltetec.Pelriro.Fibu.BelegViewer;
-using Daltetec.Pelriro.Fibu.Documents.Viewer;
-using Daltetec.Pelriro.Fibu.DocumentsWeb.Balancebooking.BusinessModel;
 using Daltetec.Pelriro.Sys.Common;
 using System;
 using System.Collections.Generic;
@@ -346,6 +342,28 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
         }
 
         /// <summary>
+        /// Maps the stored _ZoomMode onto the picture editor: 100% shows the image at its own size,
+        /// the width and height modes fit the image to the width or height of this control, which the
+        /// shown viewer fills.
+        /// </summary>
+        private void _SetZoomMode(PictureEdit pictureEdit)
+        {
+            if (pictureEdit.Image == null) return;
+            switch (_ZoomMode)
+            {
+                case ZoomMode.Zoom100Percent:
+                    pictureEdit.Properties.ZoomPercent = 100;
+                    break;
+                case ZoomMode.ZoomWidthViewer:
+                    pictureEdit.Properties.ZoomPercent = 100.0 * (ClientSize.Width - SystemInformation.VerticalScrollBarWidth) / pictureEdit.Image.Width;
+                    break;
+                case ZoomMode.ZoomHeightViewer:
+                    pictureEdit.Properties.ZoomPercent = 100.0 * (ClientSize.Height - SystemInformation.HorizontalScrollBarHeight) / pictureEdit.Image.Height;
+                    break;
+            }
+        }
+
+        /// <summary>
         /// Stores a new zoom mode and applies it to the visible viewer; a request for the mode
         /// already set does nothing. For RTF, TXT or None the mode is only stored and takes effect
         /// on the next PDF or image load. Example: SetZoomWidthViewer while a Word file is shown
@@ -394,13 +412,15 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
         }
 
         /// <summary>
-        /// Rotates a copy of the shown image, disposes the previous image and shows the copy. The
+        /// Rotates a copy of the shown image, disposes the previous image and shows the copy (a TIFF
+        /// frame's copy also takes the frame's place in _MultiPageImages). The
         /// zoom step is then run again, because 90 and 270 degrees swap width and height.
         /// </summary>
         private void _RotateImage(RotateFlipType rotateFlipType)
         {
             Image cloneImage = pictureEditViewer.Image.Clone() as Image;
             cloneImage.RotateFlip(rotateFlipType);
+            if (_CurrentFileType == FileType.ImageMultiplePages) _MultiPageImages[_MultiPageCurrentIndex] = cloneImage;
             pictureEditViewer.Image.Dispose();
             pictureEditViewer.Image = cloneImage;
             _SetZoomMode(pictureEditViewer);
@@ -440,9 +460,8 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
         {
             get
             {
-                // The record viewer path of DisplayFromFile leaves _CurrentFileType unchanged, so
-                // this visibility check is what reports documents in the record viewer as not
-                // printable.
+                // The record viewer path of DisplayFromFile sets _CurrentFileType to None; documents
+                // in the record viewer are not printable.
                 return (_CurrentFileType != FileType.None && !(_recordViewerXr != null && _recordViewerXr.Visible));
             }
         }
@@ -465,6 +484,9 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
         /// </summary>
         private void _OpenPDFWithRecordViewer(string fileName, RecordInfo recordInfo)
         {
+            _UnloadCurrentDocument();
+            _CurrentFileType = FileType.None;
+            _HideControls();
             if (_recordViewerXr == null)
             {
                 this._recordViewerXr = MakeConnector.Connector(MakeConnector.ConnectorType.RecordViewer).GetRecordViewer();

@@ -38,6 +38,8 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
             public List<int> CompanyYears { get { return new List<int>(); } }
 
             public List<int> StructureYears { get { return new List<int>(); } }
+
+            public Guid CompanyTemplateId { get { return Guid.Empty; } }
         }
 
         [Fact]

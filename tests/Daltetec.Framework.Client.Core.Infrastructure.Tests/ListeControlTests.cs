@@ -36,9 +36,11 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
                 }
             }
 
-            public override void Initialize()
+            public override void Initialize(Konto poco)
             {
+                base.Initialize(poco);
                 Iban = Poco.Iban;
+                IsDirty = false;
             }
 
             public override void UpdatePoco()

@@ -56,7 +56,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.Commands
                             // applyGroupsVM is set only inside this callback, so it stays null if
                             // the view is never created.
                             applyGroupsVM = (ApplyFilterGroupsViewModel)vm;
-                            DaltetecFrameworkClientCoreInfrastructureExtensionMethods.SetTitleResourceKeys(applyGroupsVM, "DialogTitle_ApplyFilter", typeof(NavigationResourceStrings).FullName);
+                            applyGroupsVM.SetTitleResourceKeys("DialogTitle_ApplyFilter", typeof(NavigationResourceStrings).FullName);
                             applyGroupsVM.Initialize(ViewModel);
                         }
                     );
@@ -77,7 +77,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.Commands
                 // IdFilterGroup im Document ändern
 
                 DaltetecFrameworkClientModulesNavigationExtensionMethods.PersistDocument(
-                    _NavigationCmc, ViewModel.Parent, null, ViewModel, PersistAction.Update);
+                    _NavigationCmc, ViewModel.Parent, null, ViewModel, PersistAction.Store);
 
                 // After applying, the group chosen in the dialog becomes the one to re-select; on
                 // Cancel or No the group selected before the dialog is kept.
@@ -148,7 +148,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.Commands
                     DialogImageKind.Question
                 );
 
-                return dbRes == DialogResult.Ok;
+                return dbRes == DialogResult.Yes;
             }
             return true;
         }

@@ -5,7 +5,6 @@ using Daltetec.Framework.Client.Modules.Navigation;
 using Daltetec.Framework.Shared.Core.AccessControl;
 using Daltetec.Framework.Shared.Core.BusinessEntities.Navigation;
 using Daltetec.Framework.Shared.Core.SharedFunctions;
-using Daltetec.Framework.Shared.Core.System;
 using Daltetec.Pelriro.Client.Core.GlobalCmcs;
 using Daltetec.Pelriro.Shared.Core.Allgemein;
 using System;
@@ -412,7 +411,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.Commands
 
                     if (viewModel != null)
                     {
-                        var closeAction = viewModel.ServiceLocator.GetInstance<Action<ILegacyBusinessApplicationViewModel>>("ClosePropertiesViewAction");
+                        var closeAction = viewModel.ServiceLocator.GetInstance<Action<IBusinessApplicationViewModel>>("ClosePropertiesViewAction");
                         closeAction(viewModel);
                     }
                 }

@@ -25,7 +25,6 @@ using Daltetec.Framework.Shared.Core.AccessControl;
 using Daltetec.Framework.Shared.Core.BusinessEntities;
 using Daltetec.Framework.Shared.Core.BusinessEntities.Navigation;
 using Daltetec.Framework.Shared.Core.SharedFunctions;
-using Daltetec.Framework.Shared.Core.AccessControl.UiTracking;
 using Daltetec.Pelriro.Client.Core.GlobalCmcs;
 
 namespace Daltetec.Pelriro.Client.Modules.Navigation.RecentDocuments
@@ -248,6 +247,10 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.RecentDocuments
 
                             Companies.Add(companyViewModel);
                         });
+                    }
+                    else
+                    {
+                        companyViewModel = companyViewModelInCollection;
                     }
 
                     // Documents are created and appended in the order the settings list them.
@@ -699,7 +702,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.RecentDocuments
                 // The old window is closed only for a different company; the close can be
                 // cancelled through shellClosingArgs, and then nothing is opened.
                 if (!SelectedCompany.TypedPoco.Company.Equals(oldCompany))
-                    _NavigationWindowManager.CloseNavigationWindow(oldCompany, userTriggered: false, shellClosingArgs: shellClosingArgs);
+                    _NavigationWindowManager.CloseNavigationWindow(oldCompany, resetLastCompany: false, cancelableCommandParameter: shellClosingArgs);
                 if (shellClosingArgs.Cancel)
                     return;
 
@@ -781,7 +784,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.RecentDocuments
                 // closed first, so the document opens in its place; when it already has one, that
                 // window is only shown or activated.
                 if (!_NavigationWindowManager.IsNavigationWindowOpen(cp.Company))
-                    _NavigationWindowManager.CloseNavigationWindow(_NavigationCmc.CurrentCompany, userTriggered: false, shellClosingArgs: shellClosingArgs);
+                    _NavigationWindowManager.CloseNavigationWindow(_NavigationCmc.CurrentCompany, resetLastCompany: false, cancelableCommandParameter: shellClosingArgs);
                 if (shellClosingArgs.Cancel)
                     return;
 

@@ -197,13 +197,13 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.Ansprechpartner
             this.SelectedGeschlecht = Poco != null ? GeschlechtItems.FirstOrDefault(v => v.Geschlecht == Poco.Person.diGeschlecht) : GeschlechtItems.FirstOrDefault();
             this.Vorname = ansprechpartnerPoco.Personalie.Pl_Vorname;
             this.Nachname = ansprechpartnerPoco.Personalie.Pl_Name;
+            this.IsStandartAnsprechspartner = ansprechpartnerPoco.IsStandartAnsprechspartner;
             if (ansprechpartnerPoco.PersonKommunikations != null)
             {
                 TelefonPoco = ansprechpartnerPoco.PersonKommunikations.Where(persKommunikation => persKommunikation.Kommunikation.Kom_Mitt_Id == 1).FirstOrDefault();
                 this.Telefon = TelefonPoco == null ? null : TelefonPoco.Kommunikation.Km_Nummer;
                 EmailPoco = ansprechpartnerPoco.PersonKommunikations.Where(persKommunikation => persKommunikation.Kommunikation.Kom_Mitt_Id == 3).FirstOrDefault();
                 this.Email = EmailPoco == null ? null : EmailPoco.Kommunikation.Km_Nummer;
-                this.IsStandartAnsprechspartner = ansprechpartnerPoco.IsStandartAnsprechspartner;
             }
 
             IsDirty = false;

@@ -216,11 +216,11 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.Bank
         protected virtual void OnTaskQueueError(object sender, Daltetec.Framework.Shared.Core.ErrorEventArgs e)
         {
             Exception exception = e.Error;
-            var result = ExceptionManager.RethrowRecommended(exception, Daltetec.Framework.Shared.Core.SharedFunctions.ExceptionPolicy.SystemCrash);
+            var result = ExceptionManager.RethrowRecommended(exception, Daltetec.Framework.Shared.Core.SharedFunctions.ExceptionPolicy.Technical);
             if (result.Item1)
             {
                 exception = result.Item2 ?? exception;
-                result = ExceptionManager.RethrowRecommended(exception, Daltetec.Framework.Shared.Core.SharedFunctions.ExceptionPolicy.Severe);
+                result = ExceptionManager.RethrowRecommended(exception, Daltetec.Framework.Shared.Core.SharedFunctions.ExceptionPolicy.UserFacing);
                 if (result.Item1)
                 {
                     exception = result.Item2 ?? exception;

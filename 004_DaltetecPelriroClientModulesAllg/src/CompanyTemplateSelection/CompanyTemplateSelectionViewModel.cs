@@ -139,11 +139,11 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.CompanyTemplateSelection
         protected virtual void OnTaskQueueError(object sender, ErrorEventArgs e)
         {
             var error = e.Error;
-            var recommendation = ExceptionManager.RethrowRecommended(error, ExceptionPolicy.BackgroundPolicy);
+            var recommendation = ExceptionManager.RethrowRecommended(error, ExceptionPolicy.Technical);
             if (recommendation.Item1)
             {
                 error = recommendation.Item2 ?? error;
-                recommendation = ExceptionManager.RethrowRecommended(error, ExceptionPolicy.UIPolicy);
+                recommendation = ExceptionManager.RethrowRecommended(error, ExceptionPolicy.UserFacing);
                 if (recommendation.Item1)
                 {
                     error = recommendation.Item2 ?? error;

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Input;
 using Microsoft.Practices.ServiceLocation;
 using System.Linq;
@@ -204,7 +205,7 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.ExternalApplications
         {
             IFileSystemBrowserViewModel dialogViewModel = null;
 
-            var result = ViewManager.ActivateViewAsDialog("OpenSaveFileSystem", DialogButtonsKind.OkCancel, null, (view, viewModel) =>
+            var result = ViewManager.ActivateViewAsDialog("OpenSaveFileSystem", DialogButtonsKind.OKCancel, null, (view, viewModel) =>
             {
                 dialogViewModel = viewModel as IFileSystemBrowserViewModel;
                 if (dialogViewModel != null)
@@ -212,7 +213,7 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.ExternalApplications
                     dialogViewModel.Title = LocalizedResourceProvider.GetString("EditView_OpenFileDialogTitle", "Daltetec.Pelriro.Client.Modules.Allgemein.ExternalApplications.ExternalApplicationsResource");
                     dialogViewModel.Filters.Add(new FilterType {Description = LocalizedResourceProvider.GetString("EditView_OpenFileDialogFilterPrograms", "Daltetec.Pelriro.Client.Modules.Allgemein.ExternalApplications.ExternalApplicationsResource"), Extension = "*.exe"});
                     dialogViewModel.Filters.Add(new FilterType { Description = LocalizedResourceProvider.GetString("EditView_OpenFileDialogFilterAllFiles", "Daltetec.Pelriro.Client.Modules.Allgemein.ExternalApplications.ExternalApplicationsResource"), Extension = "*.*" });
-                    dialogViewModel.DialogType = DialogType.Load;
+                    dialogViewModel.DialogType = DialogType.OpenFile;
                     dialogViewModel.MultiSelect = false;
                 }
             });
@@ -256,13 +257,13 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.ExternalApplications
             }
             switch (Validity)
             {
-                case ExternalApplicationValidity.Personal:
+                case ExternalApplicationValidity.CurrentUser:
                     LocalizedPropertyContainer.SetResourceKeys(() => Icon, "MandantenGruppe_Icon", "Daltetec.Pelriro.Client.Modules.Startup.PelriroResources");
                     break;
-                case ExternalApplicationValidity.Team:
+                case ExternalApplicationValidity.AllUsersButASP:
                     LocalizedPropertyContainer.SetResourceKeys(() => Icon, "Mandantengruppe_Team_Icon", "Daltetec.Pelriro.Client.Modules.Startup.PelriroResources");
                     break;
-                case ExternalApplicationValidity.All:
+                case ExternalApplicationValidity.AllUsers:
                     LocalizedPropertyContainer.SetResourceKeys(() => Icon, "Mandantengruppe_Team_Icon", "Daltetec.Pelriro.Client.Modules.Startup.PelriroResources");
                     break;
             }

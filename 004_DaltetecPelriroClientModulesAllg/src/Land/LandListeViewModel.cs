@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Text;
 using Daltetec.Framework.Client.Core.Infrastructure;

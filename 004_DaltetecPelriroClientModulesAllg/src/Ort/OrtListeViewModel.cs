@@ -1,9 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Text;
 using Daltetec.Framework.Client.Core.Infrastructure;
 using Daltetec.Framework.Shared.Core.SharedFunctions;
 using Daltetec.Pelriro.Client.Core.Infrastructure;
-using Daltetec.Pelriro.Client.Core.Infrastructure.Command;
 using Daltetec.Pelriro.Shared.Core.Allgemein;
 using Daltetec.Pelriro.Shared.Core.Allgemein.BasisStammdaten;
 using Microsoft.Practices.ServiceLocation;

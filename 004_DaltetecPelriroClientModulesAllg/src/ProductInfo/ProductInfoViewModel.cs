@@ -861,14 +861,14 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.ProductInfo
         protected virtual void OnTaskQueueError(object sender, ErrorEventArgs e)
         {
             Exception toContinue = e.Error;
-            // An exception is rethrown only if both the General and then the Presenter policy
+            // An exception is rethrown only if both the General and then the UserFacing policy
             // recommend it. Each step may replace it with the exception returned in Item2. If the
             // General policy declines, the error ends here without being rethrown.
             Tuple<bool, Exception> innerExceptionToRethrowAndShouldRethrow = base.ExceptionManager.RethrowRecommended(toContinue, ExceptionPolicy.General);
             if (innerExceptionToRethrowAndShouldRethrow.Item1 == true)
             {
                 toContinue = innerExceptionToRethrowAndShouldRethrow.Item2 ?? toContinue;
-                innerExceptionToRethrowAndShouldRethrow = base.ExceptionManager.RethrowRecommended(toContinue, ExceptionPolicy.Presenter);
+                innerExceptionToRethrowAndShouldRethrow = base.ExceptionManager.RethrowRecommended(toContinue, ExceptionPolicy.UserFacing);
                 if (innerExceptionToRethrowAndShouldRethrow.Item1 == true)
                 {
                     toContinue = innerExceptionToRethrowAndShouldRethrow.Item2 ?? toContinue;

@@ -170,14 +170,14 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.ProductInfo
             string[] splitHrefValue;
             int i = 0;
 
-            string tmpHrefValue = hrefValue.Replace(hrefScheme, "");
+            string tmpHrefValue = hrefValue.Substring(hrefScheme.Length);
             splitHrefValue = tmpHrefValue.Split(' ', '/', ':');
             foreach (var split in splitHrefValue)
             {
                 if (split.Trim() != "")
                 {
-                    helpItems[i] = split;
-                    i++;
+                    helpItems[i] = helpItems[i] == null ? split : helpItems[i] + "/" + split;
+                    i = 1;
                 }
             }
             return helpItems;
@@ -226,7 +226,7 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.ProductInfo
                         string encodedItemHtml = GetEncodedContent(item);
 
                         //ggf. Content hinzufügen
-                        StyledSection content = ConvertHtmlToSection(encodedItemHtml);
+                        Section content = ConvertHtmlToSection(encodedItemHtml);
                         while (content.Blocks.Count > 0)
                         {
                             var block = content.Blocks.First();
@@ -254,12 +254,12 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.ProductInfo
             return true;
         }
 
-        private StyledSection ConvertHtmlToSection(string html)
+        private Section ConvertHtmlToSection(string html)
         {
             string htmlStr = HTMLConverter.HtmlToXamlConverter.ConvertHtmlToXaml(html, false);
 
             Section section = XamlReader.Parse(htmlStr) as Section;
-            return section as StyledSection;
+            return section;
         }
 
         private string GetEncodedContent(SyndicationItem item)

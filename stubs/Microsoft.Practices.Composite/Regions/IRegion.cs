@@ -13,5 +13,8 @@ namespace Microsoft.Practices.Composite.Regions
         IEnumerable<object> ActiveViews { get; }
 
         void Activate(object view);
+
+        /// <summary>The region manager that holds the region.</summary>
+        IRegionManager RegionManager { get; set; }
     }
 }

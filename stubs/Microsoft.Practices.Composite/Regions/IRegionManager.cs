@@ -4,5 +4,6 @@ namespace Microsoft.Practices.Composite.Regions
 {
     public interface IRegionManager
     {
+        IRegionCollection Regions { get; }
     }
 }

@@ -17,9 +17,9 @@ namespace Daltetec.Framework.Shared.Core.AccessControl
 
         bool IsAccessAllowed(IAccessControlPrincipal principal, AccessControlPermissions accessPermission, ICompany company, Guid functionPermissionId, IExceptionManager exceptionManager = null);
 
-        bool IsAccessAllowed(IAccessControlPrincipal principal, AccessControlPermissions accessPermission, ICompany company, DocumentPoco document, IExceptionManager exceptionManager);
+        bool IsAccessAllowed(IAccessControlPrincipal principal, AccessControlPermissions permissions, ICompany company, IDocument accesscontrolled, IExceptionManager exceptionManager);
 
-        bool IsAccessAllowed(IServiceLocator serviceLocator, IAccessControlPrincipal principal, AccessControlPermissions accessPermission, ICompany company, DocumentTemplatePoco documentTemplate, IExceptionManager exceptionManager = null);
+        bool IsAccessAllowed(IServiceLocator serviceLocator, IAccessControlPrincipal principal, AccessControlPermissions permissions, ICompany company, DocumentTemplatePoco documentType, IExceptionManager exceptionManager = null);
 
         /// <summary>
         /// Wirft eine UnauthorizedAccessException, wenn die Berechtigung fehlt.

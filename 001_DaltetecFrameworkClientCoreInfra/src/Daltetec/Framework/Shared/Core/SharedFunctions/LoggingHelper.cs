@@ -15,5 +15,10 @@ namespace Daltetec.Framework.Shared.Core.SharedFunctions
             string message = args == null || args.Length == 0 ? format : string.Format(CultureInfo.InvariantCulture, format, args);
             _TraceSource.TraceEvent(eventType, 0, message);
         }
+
+        public static void Write(TraceEventType eventType, System.Exception exception)
+        {
+            _TraceSource.TraceEvent(eventType, 0, exception.ToString());
+        }
     }
 }

@@ -11,7 +11,6 @@ using Daltetec.Framework.Client.Core.Infrastructure.ClientModelCachesInterfaces;
 using Daltetec.Framework.Shared.Core.BasicServices;
 using Daltetec.Framework.Shared.Core.BusinessEntities;
 using Daltetec.Framework.Shared.Core.BusinessEntities.Navigation;
-using Daltetec.Framework.Shared.Core.System.ExtensionMethods;
 using Daltetec.Pelriro.Client.Modules.Navigation;
 
 namespace Daltetec.Framework.Client.Modules.Navigation
@@ -89,6 +88,8 @@ namespace Daltetec.Framework.Client.Modules.Navigation
          switch (action)
          {
             case PersistAction.Store:
+            case PersistAction.Cut:
+            case PersistAction.Change:
                 if (oldParentRegister != null)
                 {
                     oldParentRegister.Items.Remove(documentToPersist);
@@ -108,6 +109,8 @@ namespace Daltetec.Framework.Client.Modules.Navigation
                 break;
 
             case PersistAction.Create:
+            case PersistAction.Add:
+            case PersistAction.Copy:
             case PersistAction.Update:
                 // The view model is refreshed from the persisted poco before it is inserted into
                 // the new register.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using Daltetec.Framework.Shared.Core.SharedFunctions;
 
 namespace Daltetec.Framework.Shared.Core.BusinessEntities.Navigation
 {
@@ -14,6 +15,7 @@ namespace Daltetec.Framework.Shared.Core.BusinessEntities.Navigation
         [DataMember] public string Name { get; set; }
         [DataMember] public bool IsDummyCompany { get; set; }
         [DataMember] public CompanyDeleteFlag DeleteFlag { get; set; }
+        [DataMember] public Guid CompanyTemplateId { get; set; }
         [DataMember] public List<int> CompanyYears { get; set; } = new List<int>();
         [DataMember] public List<int> StructureYears { get; set; } = new List<int>();
 

@@ -22,6 +22,7 @@ namespace Daltetec.Framework.Shared.Core.BusinessEntities.Navigation
         [DataMember] public Guid LinkSourceId { get; set; }
         [DataMember] public ReleaseType ReleaseType { get; set; }
         [DataMember] public Guid ReleaseId { get; set; }
+        [DataMember] public string OriginalDocumentNameOfReleasedDoc { get; set; }
         [DataMember] public string OwnerUserNameOfReleasedDoc { get; set; }
         [DataMember] public bool DocumentNotInNavigation { get; set; }
         [DataMember] public DateTime OpenedAt { get; set; }

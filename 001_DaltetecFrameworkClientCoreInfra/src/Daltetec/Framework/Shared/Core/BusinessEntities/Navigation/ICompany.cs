@@ -16,6 +16,9 @@ namespace Daltetec.Framework.Shared.Core.BusinessEntities.Navigation
 
         CompanyType CompanyType { get; }
 
+        /// <summary>Die Ordnerstrukturvorlage des Mandanten.</summary>
+        System.Guid CompanyTemplateId { get; }
+
         int CompanyNumber { get; }
 
         string Name { get; }

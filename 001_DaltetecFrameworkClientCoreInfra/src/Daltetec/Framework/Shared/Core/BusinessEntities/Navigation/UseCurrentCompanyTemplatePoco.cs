@@ -1,14 +1,11 @@
-using System.Runtime.Serialization;
 using System;
 
 namespace Daltetec.Framework.Shared.Core.BusinessEntities.Navigation
 {
     [Serializable]
-    [DataContract]
-    public class UseCurrentCompanyTemplatePoco
+    public class UseCurrentCompanyTemplatePoco : CompanyStructureNameTemplatePoco
     {
-        [DataMember] public Guid IdCompany { get; set; }
-        [DataMember] public Guid IdStructureTemplate { get; set; }
-
+        /// <summary>Das Jahr des aktuellen Mandanten, dessen Ordnerstruktur als Vorlage dient.</summary>
+        public int SourceYear { get; set; }
     }
 }

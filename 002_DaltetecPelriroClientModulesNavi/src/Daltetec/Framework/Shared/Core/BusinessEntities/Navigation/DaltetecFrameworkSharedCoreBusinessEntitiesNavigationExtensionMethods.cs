@@ -22,8 +22,8 @@ namespace Daltetec.Framework.Shared.Core.BusinessEntities.Navigation
          ILocalizedResourceProvider localizedResourceProvider = 
             serviceLocator.GetInstance<ILocalizedResourceProvider>();
          return localizedResourceProvider.GetString(
-            navigationItemPoco.ResxNameTitle,
-            navigationItemPoco.ResxKeyTitle);
+            navigationItemPoco.ResxKeyTitle,
+            navigationItemPoco.ResxNameTitle);
       }
    }
 }

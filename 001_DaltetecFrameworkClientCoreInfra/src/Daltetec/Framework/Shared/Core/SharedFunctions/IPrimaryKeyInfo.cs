@@ -1,4 +1,4 @@
-namespace Daltetec.Framework.Shared.Core.BusinessEntities
+namespace Daltetec.Framework.Shared.Core.SharedFunctions
 {
     /// <summary>
     /// Zugriff auf die Werte des Primärschlüssels eines Objekts.

@@ -1,0 +1,11 @@
+namespace Daltetec.Pelriro.Shared.Core.Allgemein
+{
+    /// <summary>
+    /// Was der Jahresvortrag überträgt.
+    /// </summary>
+    public enum YearForwardType
+    {
+        ForwardStructure,
+        ForwardData
+    }
+}

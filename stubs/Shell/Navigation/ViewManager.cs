@@ -1,0 +1,361 @@
+// Stand-in for the WPF shell's view manager (the concrete ViewManager of the Pelriro shell). It has no windows: each view gets a child container of the application container with its own
+// IServiceLocator and SetupTeardownManager, its view model is resolved there as IViewModel named by the module,
+// set up (a dummy view, which only lends its view model, is not), and torn down on close. Dialogs and message boxes are answered by DialogHandler / MessageBoxHandler
+// (the host's user); an answer of Ok or Yes runs the dialog's save command as the OK button does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Threading.Tasks;
+using Microsoft.Practices.Composite.Regions;
+using Microsoft.Practices.ServiceLocation;
+using Microsoft.Practices.Unity;
+using Daltetec.Framework.Client.Core.Infrastructure;
+
+namespace Daltetec.Pelriro.Client.Core.Infrastructure
+{
+    public class ViewManager : IViewManager
+    {
+        private readonly IUnityContainer _Container;
+        private readonly List<ViewRecord> _Views = new List<ViewRecord>();
+
+        public ViewManager(IUnityContainer container)
+        {
+            _Container = container;
+            Messages = new List<Tuple<string, string, DialogButtonsKind, DialogImageKind>>();
+            MessageBoxHandler = (text, caption, buttons) => buttons == DialogButtonsKind.OK || buttons == DialogButtonsKind.OKCancel ? DialogResult.Ok : DialogResult.Yes;
+            DialogHandler = (module, viewModel) => DialogResult.Cancel;
+        }
+
+        /// <summary>Die gezeigten Meldungen (Text, Titel, Schaltflächen, Bild).</summary>
+        public List<Tuple<string, string, DialogButtonsKind, DialogImageKind>> Messages { get; private set; }
+
+        /// <summary>Die Antwort des Benutzers auf eine Meldung (Text, Titel, Schaltflächen).</summary>
+        public Func<string, string, DialogButtonsKind, DialogResult> MessageBoxHandler { get; set; }
+
+        /// <summary>Die Bedienung eines Dialogs (Modul, ViewModel) durch den Benutzer und seine Antwort.</summary>
+        public Func<string, IViewModel, DialogResult> DialogHandler { get; set; }
+
+        /// <summary>Die offenen Ansichten.</summary>
+        public IEnumerable<IView> Views
+        {
+            get { lock (_Views) { return _Views.Select(r => r.View).ToList(); } }
+        }
+
+        public IView ActivateView(string regionName, string moduleName)
+        {
+            return ActivateView(regionName, moduleName, Guid.Empty, (Func<IView, IViewModel, bool>)null);
+        }
+
+        public IView ActivateView(string regionName, string moduleName, Guid viewId)
+        {
+            return ActivateView(regionName, moduleName, viewId, (Func<IView, IViewModel, bool>)null);
+        }
+
+        public IView ActivateView(string regionName, string moduleName, Action<IView, IViewModel> parameterizeAction)
+        {
+            return ActivateView(regionName, moduleName, Guid.Empty, parameterizeAction);
+        }
+
+        public IView ActivateView(string regionName, string moduleName, Func<IView, IViewModel, bool> parameterizeAction)
+        {
+            return ActivateView(regionName, moduleName, Guid.Empty, parameterizeAction);
+        }
+
+        public IView ActivateView(string regionName, string moduleName, Guid viewId, Action<IView, IViewModel> parameterizeAction)
+        {
+            return ActivateView(regionName, moduleName, viewId, (v, vm) =>
+            {
+                if (parameterizeAction != null)
+                {
+                    parameterizeAction(v, vm);
+                }
+
+                return true;
+            });
+        }
+
+        public IView ActivateView(string regionName, string moduleName, Guid viewId, Func<IView, IViewModel, bool> parameterizeAction)
+        {
+            return Open(regionName, moduleName, viewId, parameterizeAction, ViewState.Normal);
+        }
+
+        public IView ActivateViewDummy(string regionName, string moduleName, Guid viewId, Func<IView, IViewModel, bool> parameterizeAction)
+        {
+            return Open(regionName, moduleName, viewId, parameterizeAction, ViewState.Dummy);
+        }
+
+        /// <summary>
+        /// Eine offene Ansicht wird wiederverwendet (eine Dummy-Ansicht wird dabei zur normalen); sonst entsteht sie in
+        /// einem Unterkontainer, der Rückruf parametriert sie (false: sie wird verworfen) und ihr ViewModel wird eingerichtet.
+        /// Der Unterkontainer einer Ansicht mit der Id einer Dummy-Ansicht ist der der Dummy-Ansicht.
+        /// </summary>
+        private IView Open(string regionName, string moduleName, Guid viewId, Func<IView, IViewModel, bool> parameterizeAction, ViewState state)
+        {
+            ViewRecord record = Find(regionName, moduleName, viewId);
+            if (record != null)
+            {
+                if (state == ViewState.Normal && record.State == ViewState.Dummy)
+                {
+                    record.State = ViewState.Normal;
+                    ((HostView)record.View).IsVisible = true;
+                    if (parameterizeAction == null || parameterizeAction(record.View, record.View.ViewModel))
+                    {
+                        Setup((HostView)record.View);
+                    }
+                }
+
+                return record.View;
+            }
+
+            ViewRecord dummy;
+            lock (_Views)
+            {
+                dummy = viewId == Guid.Empty ? null : _Views.FirstOrDefault(r => r.ViewId == viewId && r.State == ViewState.Dummy);
+            }
+
+            IUnityContainer child = dummy != null ? dummy.Container : CreateChildContainer();
+            var viewModel = dummy != null && dummy.ModuleName == moduleName ? dummy.View.ViewModel : child.Resolve<IViewModel>(moduleName);
+            var view = new HostView(regionName, moduleName, viewId, child) { ViewModel = viewModel, IsVisible = state == ViewState.Normal };
+            if (parameterizeAction != null && !parameterizeAction(view, viewModel))
+            {
+                return view;
+            }
+
+            lock (_Views)
+            {
+                _Views.Add(new ViewRecord { RegionName = regionName, ModuleName = moduleName, ViewId = viewId, State = state, Container = child, View = view });
+            }
+
+            if (state == ViewState.Normal)
+            {
+                Setup(view);
+            }
+
+            return view;
+        }
+
+        private static void Setup(HostView view)
+        {
+            var setup = view.ViewModel as ISetupTeardown;
+            if (setup != null)
+            {
+                setup.SetupAsync().ContinueWith(t =>
+                {
+                    view.ViewModel.IsSetupDone = true;
+                    view.RaiseSetupDone();
+                }, TaskContinuationOptions.OnlyOnRanToCompletion);
+            }
+        }
+
+        private IUnityContainer CreateChildContainer()
+        {
+            IUnityContainer child = _Container.CreateChildContainer();
+            child.RegisterInstance<IServiceLocator>(new UnityServiceLocator(child), new ExternallyControlledLifetimeManager());
+            child.RegisterInstance(new SetupTeardownManager());
+            child.RegisterInstance<IRegionManager>(new RegionManager(_Container.IsRegistered<IRegionManager>() ? _Container.Resolve<IRegionManager>() : null));
+            return child;
+        }
+
+        private ViewRecord Find(string regionName, string moduleName, Guid viewId)
+        {
+            lock (_Views)
+            {
+                return _Views.FirstOrDefault(r => r.RegionName == regionName && r.ModuleName == moduleName && r.ViewId == viewId);
+            }
+        }
+
+        private ViewRecord Find(IView view)
+        {
+            lock (_Views)
+            {
+                return _Views.FirstOrDefault(r => r.View == view);
+            }
+        }
+
+        /// <summary>Eine offene Ansicht; HostView selbst lädt nur, wer Ansichten öffnet (Mono fehlt PresentationFramework).</summary>
+        private sealed class ViewRecord
+        {
+            public string RegionName;
+            public string ModuleName;
+            public Guid ViewId;
+            public ViewState State;
+            public IUnityContainer Container;
+            public IView View;
+        }
+
+        public void ActivateView(IView view)
+        {
+            ShowView(view);
+        }
+
+        public ViewState GetViewState(string regionName, string moduleName, Guid viewId)
+        {
+            ViewRecord record = Find(regionName, moduleName, viewId);
+            return record == null ? ViewState.None : record.State;
+        }
+
+        public ViewState GetViewState(string regionName, string moduleName)
+        {
+            return GetViewState(regionName, moduleName, Guid.Empty);
+        }
+
+        public ViewDisplayState GetDisplayState(IView view)
+        {
+            return default(ViewDisplayState);
+        }
+
+        public void ShowView(IView view)
+        {
+            ((HostView)view).IsVisible = true;
+        }
+
+        public void HideView(IView view)
+        {
+            ((HostView)view).IsVisible = false;
+        }
+
+        public void HideView(string regionName, string moduleName)
+        {
+            HideView(regionName, moduleName, Guid.Empty);
+        }
+
+        public void HideView(string regionName, string moduleName, Guid documentId)
+        {
+            ViewRecord record = Find(regionName, moduleName, documentId);
+            if (record != null)
+            {
+                HideView(record.View);
+            }
+        }
+
+        public IDisposable MoveView(IView view)
+        {
+            throw new NotSupportedException("Der Shell-Ersatz hat keine Fenster, zwischen denen Ansichten wandern.");
+        }
+
+        /// <summary>
+        /// Baut das ViewModel ab, meldet TeardownDone und gibt den Unterkontainer frei; dessen SetupTeardownManager meldet
+        /// Disposed. Eine Dummy-Ansicht teilt den Unterkontainer mit der Ansicht ihrer Id und gibt ihn nicht frei.
+        /// </summary>
+        public void CloseView(IView view, CancelableCommandParameter parameter)
+        {
+            ViewRecord record = Find(view);
+            lock (_Views)
+            {
+                if (record == null || !_Views.Remove(record))
+                {
+                    return;
+                }
+            }
+
+            var hostView = (HostView)record.View;
+
+            var teardown = hostView.ViewModel as ISetupTeardown;
+            if (teardown != null)
+            {
+                teardown.TeardownAsync().Wait();
+            }
+
+            if (hostView.ViewModel != null)
+            {
+                hostView.ViewModel.IsTeardownDone = true;
+            }
+
+            hostView.RaiseTeardownDone();
+            if (_Views.Any(r => r.Container == record.Container))
+            {
+                return;
+            }
+
+            hostView.Container.Resolve<SetupTeardownManager>().RaiseDisposed();
+            hostView.Container.Dispose();
+        }
+
+        public void CloseViewModel(IViewModel viewModel, CancelableCommandParameter parameter)
+        {
+            ViewRecord record;
+            lock (_Views)
+            {
+                record = _Views.FirstOrDefault(r => r.View.ViewModel == viewModel);
+            }
+
+            if (record != null)
+            {
+                CloseView(record.View, parameter);
+            }
+        }
+
+        public DialogResult ActivateViewAsDialog(string moduleName, DialogButtonsKind buttonKind, DialogImageInfo image, Action<IView, IViewModel> parameterizeAction)
+        {
+            return ShowDialog(moduleName, (v, vm) => { if (parameterizeAction != null) { parameterizeAction(v, vm); } return true; });
+        }
+
+        public DialogResult ActivateViewAsDialog(string moduleName, DialogButtonsKind buttonKind, DialogImageKind imageKind, Action<IView, IViewModel> parameterizeAction)
+        {
+            return ActivateViewAsDialog(moduleName, buttonKind, (DialogImageInfo)null, parameterizeAction);
+        }
+
+        public DialogResult ActivateViewAsDialog(string moduleName, DialogButtonsKind buttonKind, DialogImageKind imageKind, Func<IView, IViewModel, bool> parameterizeAction)
+        {
+            return ShowDialog(moduleName, parameterizeAction);
+        }
+
+        public DialogResult ActivateViewAsDialog(string moduleName, IEnumerable<DialogButtonViewModelBase> buttons, DialogImageInfo image, Action<IView, IViewModel> parameterizeAction)
+        {
+            return ActivateViewAsDialog(moduleName, DialogButtonsKind.None, image, parameterizeAction);
+        }
+
+        public DialogResult ActivateViewAsDialog(string moduleName, IEnumerable<DialogButtonViewModelBase> buttons, DialogImageInfo image, Func<IView, IViewModel, bool> parameterizeAction)
+        {
+            return ShowDialog(moduleName, parameterizeAction);
+        }
+
+        public DialogResult ActivateViewAsDialog(string moduleName, IEnumerable<DialogButtonViewModelBase> buttons, DialogImageKind imageKind, Action<IView, IViewModel> parameterizeAction)
+        {
+            return ActivateViewAsDialog(moduleName, DialogButtonsKind.None, (DialogImageInfo)null, parameterizeAction);
+        }
+
+        public DialogResult ActivateViewAsDialog(string moduleName, IEnumerable<DialogButtonViewModelBase> buttons, DialogImageKind imageKind, Func<IView, IViewModel, bool> parameterizeAction)
+        {
+            return ShowDialog(moduleName, parameterizeAction);
+        }
+
+        /// <summary>
+        /// Der Dialog entsteht im Kontainer der Anwendung (Dialoge gehören zum aktiven Fenster: dessen Kontainer, wenn
+        /// DialogContainer gesetzt ist).
+        /// </summary>
+        private DialogResult ShowDialog(string moduleName, Func<IView, IViewModel, bool> parameterizeAction)
+        {
+            IUnityContainer container = DialogContainer ?? _Container;
+            var viewModel = container.Resolve<IViewModel>(moduleName);
+            var view = new HostView(null, moduleName, Guid.Empty, container) { ViewModel = viewModel, IsVisible = true };
+            if (parameterizeAction != null && !parameterizeAction(view, viewModel))
+            {
+                return DialogResult.Cancel;
+            }
+
+            DialogResult result = DialogHandler(moduleName, viewModel);
+            if ((result == DialogResult.Ok || result == DialogResult.Yes) && viewModel.CompositeSaveCommand.CanExecute(null))
+            {
+                viewModel.CompositeSaveCommand.Execute(null);
+            }
+
+            return result;
+        }
+
+        /// <summary>Der Kontainer, in dem Dialoge entstehen (der des aktiven Fensters); null: der der Anwendung.</summary>
+        public IUnityContainer DialogContainer { get; set; }
+
+        public DialogResult ShowMessageBox(string text, string caption, DialogButtonsKind buttonsKind, DialogImageKind imageKind)
+        {
+            Messages.Add(Tuple.Create(text, caption, buttonsKind, imageKind));
+            return MessageBoxHandler(text, caption, buttonsKind);
+        }
+
+        public bool SetFocus<T>(Expression<Func<T>> target)
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
+{
+    /// <summary>Settings dialog, folder locks and the archive filter, with the slips mended there.</summary>
+    public class SlipTests : Umgebung
+    {
+        [Fact]
+        public void ArchiveDocuments_FilterOnTheBookingMonthStoredAsNumber()
+        {
+            var properties = new ViewerProperties { Archiv = true, MitBuchDatum = true, ARCDokumentart = "Eingangsrechnung-Kosten", StatusArchivBuch = ArchivStatus.Outstanding };
+            var viewer = new FibuBelegviewer();
+            new ViewerPropertiesRepository().WriteProperties(Mueller, ViewMode.DocumentsFromFolder, MandantDms, properties);
+            viewer.Start(Mueller, Host.Handle.ToInt32(), MandantDms, Buchungsdatum);
+            properties = new ViewerPropertiesRepository().ReadProperties(Mueller, ViewMode.DocumentsFromFolder, MandantDms);
+
+            var belegViewer = new BelegViewer();
+            belegViewer.ReadArchivDocuments(Mueller, MandantDms, properties);
+
+            Assert.Equal("3", properties.BuchMonat);
+            Assert.Equal(new[] { "2026-0002" }, belegViewer.Documents.Select(d => d.Extension));
+            Assert.Equal(ViewerType.StarkeViewer, belegViewer.Documents[0].ViewStatus);
+        }
+
+        [Fact]
+        public void EntsperreOrdner_LeavesAColleaguesLock()
+        {
+            Assert.True(DatabaseQuery.SperreOrdner(Schmidt, Mandant, Ordner));
+
+            DatabaseQuery.EntsperreOrdner(Ordner, Mueller);
+
+            Assert.False(DatabaseQuery.SperreOrdner(Mueller, Mandant, Ordner));
+            Assert.Equal("SCH", DatabaseQuery.BereinigeSperrung(Mueller, Mandant, Ordner));
+        }
+
+        [Fact]
+        public void PropertiesOk_LocksTheNewFolder_AndReleasesTheOldOne()
+        {
+            string alterOrdner = Path.Combine(Ordner, "alt");
+            Directory.CreateDirectory(alterOrdner);
+            File.Copy(Pfad("d_Quittung.png"), Path.Combine(alterOrdner, "q.png"));
+            Assert.True(DatabaseQuery.SperreOrdner(Mueller, Mandant, alterOrdner));
+            var properties = new ViewerProperties { Ordner = alterOrdner };
+
+            using (var dialog = new PropertiesForm(properties, Mueller, Mandant, ViewMode.DocumentsFromFolder, Buchungsdatum))
+            {
+                Feld<TextBox>(dialog, "txtordnerStd").Text = Ordner;
+                Aufruf(dialog, "OkButton_Click", dialog, EventArgs.Empty);
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            }
+
+            Assert.Equal(new[] { Mueller }, SperrendeMitarbeiter(Ordner));
+            Assert.Equal(new[] { 0 }, SperrendeMitarbeiter(alterOrdner));
+            Assert.Equal(Ordner, new ViewerPropertiesRepository().ReadProperties(Mueller, ViewMode.DocumentsFromFolder, Mandant).Ordner);
+        }
+
+        [Fact]
+        public void PropertiesCancel_ReleasesTheFolderInUse()
+        {
+            Assert.True(DatabaseQuery.SperreOrdner(Mueller, Mandant, Ordner));
+            using (var dialog = new PropertiesForm(new ViewerProperties { Ordner = Ordner }, Mueller, Mandant, ViewMode.DocumentsFromFolder, Buchungsdatum))
+            {
+                dialog.Show();
+                Aufruf(dialog, "AbbruchButton_Click", dialog, EventArgs.Empty);
+            }
+            Assert.Equal(new[] { 0 }, SperrendeMitarbeiter(Ordner));
+        }
+
+        [Fact]
+        public void PropertiesWithoutFolder_WarnsUnderTheFolderModeCaption()
+        {
+            using (new PropertiesForm(new ViewerProperties(), Mueller, Mandant, ViewMode.DocumentsFromFolder, Buchungsdatum))
+            {
+            }
+            Assert.Equal(new[] { "Buchen vom Beleg" }, Meldungen.Select(m => m.Split(':')[0]));
+        }
+    }
+}
