@@ -174,11 +174,11 @@ CREATE VIEW RE_ZM_Zeitraum_Liste AS
                 WHEN z.Zeitraum >= 10 THEN 'im letzten Monat des Quartals' ELSE '' END AS [Ausgabe Sonstige Leistungen],
            CASE WHEN z.Zeitraum < 10 THEN '' WHEN z.AntragMonatlich = 1 THEN 'Antrag' WHEN z.AntragMonatlich = 2 THEN 'Widerruf'
                 ELSE 'kein Antrag' END AS [monatliche Abgabe § 18a Abs. UStG],
-           CASE WHEN IFNULL(z.ElsterAuftrag, 0) = 1 THEN
-                    CASE WHEN a.Status IN (7, 8) THEN 'versendet' WHEN a.Status = 2 THEN 'in der Auftragsliste' ELSE 'gelöscht' END
-                WHEN z.MeldeMedium IN (3, 4) THEN 'Datei erstellt' ELSE '' END AS [Status],
+           CASE WHEN a.Status IN (7, 8) OR t.Status = 6 THEN 'versendet' WHEN a.Status = 2 OR t.Status = 1 THEN 'in der Auftragsliste'
+                WHEN IFNULL(z.ElsterObjectId, 0) > 0 THEN 'gelöscht' WHEN z.MeldeMedium IN (3, 4) THEN 'Datei erstellt' ELSE '' END AS [Status],
            z.Kalenderjahr AS [Jahr], z.PersonId AS [PersonId], z.Zeitraum AS [Zeitraum], z.Meldeart AS [Meldeart]
-    FROM RE_ZM_Zeitraum z LEFT JOIN ElsterAuftrag a ON a.Id = z.ElsterObjectId AND a.Fallart = 99;
+    FROM RE_ZM_Zeitraum z LEFT JOIN ElsterAuftrag a ON a.Id = z.ElsterObjectId AND a.Fallart = 99 AND IFNULL(z.ElsterAuftrag, 0) = 1
+    LEFT JOIN TAX_ElsterObject t ON t.ElsterObjectId = z.ElsterObjectId AND t.ApplicationId = 3520 AND IFNULL(z.ElsterAuftrag, 0) = 0;
 
 -- ZM reports up to 2011 (EGZM form) and the ELMA5 staging (Dreiecksgeschaeft: the type of sale).
 CREATE TABLE tEGZMZeitraum (idEGZMZeitraum INT PRIMARY KEY, Ps_ID INT, Kalenderjahr INT, Quartal INT, Meldesumme DECIMAL, Datum DATETIME);

@@ -54,6 +54,7 @@ using Daltetec.Pelriro.Fibu.ZM.Elster;
 using Daltetec.Pelriro.Accounting.UstVaJahresuebersicht.Data;
 using Daltetec.Pelriro.Accounting.UstVaJahresuebersicht;
 using Daltetec.Pelriro.Sys.Accounting.Machine;
+using Daltetec.Pelriro.Utils;
 
 using TaxResourceAccess = Tampa.Tax.Resources.ResourceAccess;
 
@@ -644,7 +645,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
             dataRow["Id_Data"] = _ZMDialog.Data.ID;
             dataRow["PSId"] = Context.PersonId;
             dataRow["ID"] = _ZMDialog.Data.ID_Zeitraum;
-            dataRow["Jahr"] = _ZMDialog.Data.ID;
+            dataRow["Jahr"] = Context.Jahr;
             dataRow["Umsatzsteuer-IdNr."] = _ZMDialog.Data.UmsatzsteuerID;
             dataRow["Betrag"] = _ZMDialog.Data.Betrag;
             switch (_ZMDialog.Data.Type.Key)
@@ -1041,26 +1042,26 @@ namespace Daltetec.Pelriro.Fibu.ZM
         [CommandHandler("EricSystemCheck")]
         public void OnEricSystemCheck(object sender, System.EventArgs e)
         {
-            ElsterAusgabe((Int32)ElsterInstruction.EricSystemCheck);
+            ElsterAusgabe((Int32)Enums.OnlineAusgabeEnum.EricSystemCheck);
         }
 
 
         [CommandHandler("//TAX.Elster.Export")]
         public void OnElsterExport(object sender, System.EventArgs e)
         {
-            ElsterAusgabe((Int32)ElsterInstruction.Export);
+            ElsterAusgabe((Int32)Enums.OnlineAusgabeEnum.ElsterVersendeListe);
         }
 
         [CommandHandler("//TAX.Elster.Send")]
         public void OnElsterSenden(object sender, System.EventArgs e)
         {
-            ElsterAusgabe((Int32)ElsterInstruction.Send);
+            ElsterAusgabe((Int32)Enums.OnlineAusgabeEnum.ElsterDirekt);
         }
 
         [CommandHandler("//TAX.Elster.Plausi")]
         public void OnElsterPlausi(object sender, System.EventArgs e)
         {
-            ElsterAusgabe((Int32)ElsterInstruction.Examination);
+            ElsterAusgabe((Int32)Enums.OnlineAusgabeEnum.Plausipruefeung);
         }
 
         [CommandHandler("//TAX.Elster.LogAnzeigen")]
@@ -1079,19 +1080,19 @@ namespace Daltetec.Pelriro.Fibu.ZM
         [CommandHandler("//Elster.Online.Portal")]
         public void OnElsterOnlinePortal(object sender, System.EventArgs e)
         {
-            OnlineAusgabe((Int32)OnlineInstruction.Portal);
+            OnlineAusgabe((Int32)Enums.OnlineAusgabeEnum.OnlinePortal);
         }
 
         [CommandHandler("//FormularServer.BFV")]
         public void OnFormularServer(object sender, System.EventArgs e)
         {
-            OnlineAusgabe((Int32)OnlineInstruction.BFV);
+            OnlineAusgabe((Int32)Enums.OnlineAusgabeEnum.FormularServer);
         }
 
         [CommandHandler("Elma5")]
         public void OnELMA5(object sender, System.EventArgs e)
         {
-            OnlineAusgabe((Int32)OnlineInstruction.Elma5);
+            OnlineAusgabe((Int32)Enums.OnlineAusgabeEnum.ELMA5);
         }
 
         [CommandHandler("Einzelansicht")]
@@ -1172,6 +1173,31 @@ namespace Daltetec.Pelriro.Fibu.ZM
             }
         }
 
+        [CommandHandler("ZMImport")]
+        public void OnZMImport(object sender, System.EventArgs e)
+        {
+            IZMImport zmImport = new ZMImport();
+            int fehler = zmImport.ReadXMLFile(new TampaSettings().DataPath());
+            if (fehler == 0)
+            {
+                fehler = zmImport.ImportXMLFile();
+            }
+            bool monatlich = _PropertyBroker.MeldeZeitraum == (Int32)Enums.MeldezeitraumEnum.Monat;
+            string meldung = fehler != 0 ? zmImport.ErrorcodeToMessage(fehler)
+                : zmImport.CheckDifferencesInProperties(_MandantObjekt?.UStIdNr, Context.Jahr, _PropertyBroker.Zeitraum,
+                    monatlich && _PropertyBroker.MonAbg18a == 1, monatlich && _PropertyBroker.MonAbg18a == 2);
+            if (!string.IsNullOrEmpty(meldung))
+            {
+                MessageBox.Show(meldung, "Zusammenfassende Meldung - Import", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
+            if (fehler == 0)
+            {
+                ImportXMLData(zmImport.CurrentMantelbogen);
+                Refresh();
+            }
+        }
+
         private string GetMandantname()
         {
             string MandantName = Cache.Clients.Client.PersonalData.FullName;
@@ -1191,7 +1217,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
             var listPeriods = new List<Int32>();
             switch (_Zeitraum)
             {
-                case (Int32)MeldeZeitraum.Praeferenz.Jahr: // Jahr
+                case (Int32)Enums.ZeitraumEnum.GanzesJahr: // Jahr
                     if (!quarter)
                     {
                         for (int i = 1; i <= 12; i++)
@@ -1207,7 +1233,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
                         listPeriods.Add(44);
                     }
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Quartal1: // 1. Kalenderquartal
+                case (Int32)Enums.ZeitraumEnum.Quartal_I: // 1. Kalenderquartal
                     if (!quarter)
                     {
                         listPeriods.Add(1);
@@ -1219,7 +1245,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
                         listPeriods.Add(41);
                     }
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Quartal2: // 2. Kalenderquartal
+                case (Int32)Enums.ZeitraumEnum.Quartal_II: // 2. Kalenderquartal
                     if (!quarter)
                     {
                         listPeriods.Add(4);
@@ -1232,7 +1258,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
                     }
 
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Quartal3: // 3. Kalenderquartal
+                case (Int32)Enums.ZeitraumEnum.Quartal_III: // 3. Kalenderquartal
                     if (!quarter)
                     {
                         listPeriods.Add(7);
@@ -1244,7 +1270,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
                         listPeriods.Add(43);
                     }
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Quartal4: // 4. Kalenderquartal
+                case (Int32)Enums.ZeitraumEnum.Quartal_IV: // 4. Kalenderquartal
                     if (!quarter)
                     {
                         listPeriods.Add(10);
@@ -1256,56 +1282,56 @@ namespace Daltetec.Pelriro.Fibu.ZM
                         listPeriods.Add(44);
                     }
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Monat1_3: // 1. bis 3.Monat
+                case (Int32)Enums.ZeitraumEnum.JanFeb: // 1. bis 3.Monat
                     listPeriods.Add(1);
                     listPeriods.Add(2);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Monat4_6: // 4. bis 6.Monat
+                case (Int32)Enums.ZeitraumEnum.AprMai: // 4. bis 6.Monat
                     listPeriods.Add(4);
                     listPeriods.Add(5);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Monat7_9: // 7. bis 9.Monat
+                case (Int32)Enums.ZeitraumEnum.JulAug: // 7. bis 9.Monat
                     listPeriods.Add(7);
                     listPeriods.Add(8);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Monat10_12: // 10. bis 12.Monat
+                case (Int32)Enums.ZeitraumEnum.OktNov: // 10. bis 12.Monat
                     listPeriods.Add(10);
                     listPeriods.Add(11);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Januar: // Januar
+                case (Int32)Enums.ZeitraumEnum.Januar: // Januar
                     listPeriods.Add(1);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Februar: // Februar
+                case (Int32)Enums.ZeitraumEnum.Februar: // Februar
                     listPeriods.Add(2);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Maerz: // März
+                case (Int32)Enums.ZeitraumEnum.Maerz: // März
                     listPeriods.Add(3);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.April: // April
+                case (Int32)Enums.ZeitraumEnum.April: // April
                     listPeriods.Add(4);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Mai: // Mai
+                case (Int32)Enums.ZeitraumEnum.Mai: // Mai
                     listPeriods.Add(5);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Juni: // Juni
+                case (Int32)Enums.ZeitraumEnum.Juni: // Juni
                     listPeriods.Add(6);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Juli: // Juli
+                case (Int32)Enums.ZeitraumEnum.Juli: // Juli
                     listPeriods.Add(7);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.August: // August
+                case (Int32)Enums.ZeitraumEnum.August: // August
                     listPeriods.Add(8);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.September: // September
+                case (Int32)Enums.ZeitraumEnum.September: // September
                     listPeriods.Add(9);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Oktober: // Oktober
+                case (Int32)Enums.ZeitraumEnum.Oktober: // Oktober
                     listPeriods.Add(10);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.November: // November
+                case (Int32)Enums.ZeitraumEnum.November: // November
                     listPeriods.Add(11);
                     break;
-                case (Int32)MeldeZeitraum.Praeferenz.Dezember: // Dezember
+                case (Int32)Enums.ZeitraumEnum.Dezember: // Dezember
                     listPeriods.Add(12);
                     break;
             }
@@ -1321,11 +1347,11 @@ namespace Daltetec.Pelriro.Fibu.ZM
 
             if ((list == null) || (list.Count <= 0))
             {
-                if (_Zeitraum == (Int32)MeldeZeitraum.Praeferenz.Jahr ||
-                _Zeitraum == (Int32)MeldeZeitraum.Praeferenz.Quartal1 ||
-                _Zeitraum == (Int32)MeldeZeitraum.Praeferenz.Quartal2 ||
-                _Zeitraum == (Int32)MeldeZeitraum.Praeferenz.Quartal3 ||
-                _Zeitraum == (Int32)MeldeZeitraum.Praeferenz.Quartal4)
+                if (_Zeitraum == (Int32)Enums.ZeitraumEnum.GanzesJahr ||
+                _Zeitraum == (Int32)Enums.ZeitraumEnum.Quartal_I ||
+                _Zeitraum == (Int32)Enums.ZeitraumEnum.Quartal_II ||
+                _Zeitraum == (Int32)Enums.ZeitraumEnum.Quartal_III ||
+                _Zeitraum == (Int32)Enums.ZeitraumEnum.Quartal_IV)
                 {
                     list = GetListUStVASumme(UStVAGetListPeriod(true), fieldbroker);
                 }
@@ -1409,7 +1435,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
         private void ShowZMMeldungen(Enums.ListMeldungenEnum listmeldungen)
         {
             ZMListMeldungen zmListMeldungen = new ZMListMeldungen();
-            zmListMeldungen.SetProperties(ZMDatabase, PropertyBroker, Context.PersonId, Context.Jahr, dAnzeigeMeldungen: (int)listmeldungen);
+            zmListMeldungen.SetProperties(ZMDatabase, PropertyBroker, Context.PersonId, Context.Jahr, ListMeldungen: (int)listmeldungen);
             zmListMeldungen.InitializeGridData();
             zmListMeldungen.ShowDialog();
         }
@@ -1460,7 +1486,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
         #region private methods
         private void OnlineAusgabe(int onlineAusgabe)
         {
-            if (onlineAusgabe == (Int32)OnlineInstruction.Elma5)
+            if (onlineAusgabe == (Int32)Enums.OnlineAusgabeEnum.ELMA5)
             {
                 ZMExport zmExport = new ZMExport(this);
                 zmExport.ExportData(ZMDatabase, PropertyBroker, Context, _MandantObjekt, onlineAusgabe, string.Empty, string.Empty, Database, Cache, Auspraegung());
@@ -1471,7 +1497,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
             {
                 var Ausgabedatei = string.Empty;
                 DataExport dialog = new DataExport(onlineAusgabe, _MandantObjekt.MandantNr, _MandantObjekt.ZustKanzlei, Context.Jahr, _PropertyBroker.Zeitraum, ZMDatabase.Berichtigung.Erstellen, _MandantObjekt.IstKanzlei) ;
-                if (onlineAusgabe == (Int32)OnlineInstruction.BFV)
+                if (onlineAusgabe == (Int32)Enums.OnlineAusgabeEnum.FormularServer)
                 {
                     dialog.Text = "Online Ausgabe Formularserver BFV";
                 }
@@ -1891,7 +1917,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
         /// </summary>
         private void ElsterAusgabe(Int32 export)
         {
-            if (export == (Int32)ElsterInstruction.Send || export == (Int32)ElsterInstruction.Export)
+            if (export == (Int32)Enums.OnlineAusgabeEnum.ElsterDirekt || export == (Int32)Enums.OnlineAusgabeEnum.ElsterVersendeListe)
             {
                 var userSettings = new UserSettingsAccounting(Services.Get<Database>());
 
@@ -1905,14 +1931,14 @@ namespace Daltetec.Pelriro.Fibu.ZM
             }
             switch (export)
             {
-                case (Int32)ElsterInstruction.EricSystemCheck:
+                case (Int32)Enums.OnlineAusgabeEnum.EricSystemCheck:
                     EricSystemCheck();
                     break;
-                case (Int32)ElsterInstruction.Export:
-                case (Int32)ElsterInstruction.Send:
-                    AusgabeElster(export == (Int32)ElsterInstruction.Send);
+                case (Int32)Enums.OnlineAusgabeEnum.ElsterVersendeListe:
+                case (Int32)Enums.OnlineAusgabeEnum.ElsterDirekt:
+                    AusgabeElster(export == (Int32)Enums.OnlineAusgabeEnum.ElsterDirekt);
                     break;
-                case (Int32)ElsterInstruction.Examination:
+                case (Int32)Enums.OnlineAusgabeEnum.Plausipruefeung:
                     ElsterAccessBroker.Examination();
                     if (ElsterAccessBroker.PlausibilityObject.Elster.Count == 0)
                     {
@@ -1940,7 +1966,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
             { 
                 doUpdate = true;
                 ZMExport zmExport = new ZMExport(this);
-                if(!zmExport.SaveDataElster(ZMDatabase, PropertyBroker, Context, _ExportElsterDaten, send ? (Int32)OnlineInstruction.Send : (Int32)OnlineInstruction.Export, ElsterAccessBroker.ElsterObjectId))
+                if(!zmExport.SaveDataElster(ZMDatabase, PropertyBroker, Context, _ExportElsterDaten, send ? (Int32)Enums.OnlineAusgabeEnum.ElsterDirekt : (Int32)Enums.OnlineAusgabeEnum.ElsterVersendeListe, ElsterAccessBroker.ElsterObjectId))
                 {
                     doUpdate = false;
                     MessageBox.Show("Fehler beim Speichern", "Zusammenfassende Meldung", MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -1949,41 +1975,41 @@ namespace Daltetec.Pelriro.Fibu.ZM
                 {
                     DateTime? Stichtag = null;
 
-                    if (_MeldeZeitraum == (Int32)MeldeZeitraum.Zeitraum.Jahreszeitraum)
+                    if (_MeldeZeitraum == (Int32)Enums.MeldezeitraumEnum.GanzesJahr)
                     {
                         Stichtag = new DateTime(Context.Jahr, 12, 31);
                     }
-                    else if (_MeldeZeitraum == (Int32)MeldeZeitraum.Zeitraum.Monatszeitraum)
+                    else if (_MeldeZeitraum == (Int32)Enums.MeldezeitraumEnum.Monat)
                     {
                         Int32 jahr = Context.Jahr;
                         Int32 monat = 0;
 
                         switch (_Zeitraum)
                         {
-                            case (Int32)MeldeZeitraum.Praeferenz.Januar:
-                            case (Int32)MeldeZeitraum.Praeferenz.Februar:
-                            case (Int32)MeldeZeitraum.Praeferenz.Maerz:
-                            case (Int32)MeldeZeitraum.Praeferenz.April:
-                            case (Int32)MeldeZeitraum.Praeferenz.Mai:
-                            case (Int32)MeldeZeitraum.Praeferenz.Juni:
-                            case (Int32)MeldeZeitraum.Praeferenz.Juli:
-                            case (Int32)MeldeZeitraum.Praeferenz.August:
-                            case (Int32)MeldeZeitraum.Praeferenz.September:
-                            case (Int32)MeldeZeitraum.Praeferenz.Oktober:
-                            case (Int32)MeldeZeitraum.Praeferenz.November:
-                            case (Int32)MeldeZeitraum.Praeferenz.Dezember:
+                            case (Int32)Enums.ZeitraumEnum.Januar:
+                            case (Int32)Enums.ZeitraumEnum.Februar:
+                            case (Int32)Enums.ZeitraumEnum.Maerz:
+                            case (Int32)Enums.ZeitraumEnum.April:
+                            case (Int32)Enums.ZeitraumEnum.Mai:
+                            case (Int32)Enums.ZeitraumEnum.Juni:
+                            case (Int32)Enums.ZeitraumEnum.Juli:
+                            case (Int32)Enums.ZeitraumEnum.August:
+                            case (Int32)Enums.ZeitraumEnum.September:
+                            case (Int32)Enums.ZeitraumEnum.Oktober:
+                            case (Int32)Enums.ZeitraumEnum.November:
+                            case (Int32)Enums.ZeitraumEnum.Dezember:
                                 monat = _Zeitraum / 10;
                                 break;
-                            case (Int32)MeldeZeitraum.Praeferenz.Monat1_3:
+                            case (Int32)Enums.ZeitraumEnum.JanFeb:
                                 monat = 2;
                                 break;
-                            case (Int32)MeldeZeitraum.Praeferenz.Monat4_6:
+                            case (Int32)Enums.ZeitraumEnum.AprMai:
                                 monat = 5;
                                 break;
-                            case (Int32)MeldeZeitraum.Praeferenz.Monat7_9:
+                            case (Int32)Enums.ZeitraumEnum.JulAug:
                                 monat = 8;
                                 break;
-                            case (Int32)MeldeZeitraum.Praeferenz.Monat10_12:
+                            case (Int32)Enums.ZeitraumEnum.OktNov:
                                 monat = 11;
                                 break;
                         }
@@ -1993,21 +2019,21 @@ namespace Daltetec.Pelriro.Fibu.ZM
                             Stichtag = new DateTime(jahr, monat, DateTime.DaysInMonth(jahr, monat));
                         }
                     }
-                    else if (_MeldeZeitraum == (Int32)MeldeZeitraum.Zeitraum.Quartalszeitraum)
+                    else if (_MeldeZeitraum == (Int32)Enums.MeldezeitraumEnum.Quartal)
                     {
                         Int32 quartal = 0;
                         switch (_Zeitraum)
                         {
-                            case (Int32)MeldeZeitraum.Praeferenz.Quartal1:
+                            case (Int32)Enums.ZeitraumEnum.Quartal_I:
                                 quartal = 1;
                                 break;
-                            case (Int32)MeldeZeitraum.Praeferenz.Quartal2:
+                            case (Int32)Enums.ZeitraumEnum.Quartal_II:
                                 quartal = 2;
                                 break;
-                            case (Int32)MeldeZeitraum.Praeferenz.Quartal3:
+                            case (Int32)Enums.ZeitraumEnum.Quartal_III:
                                 quartal = 3;
                                 break;
-                            case (Int32)MeldeZeitraum.Praeferenz.Quartal4:
+                            case (Int32)Enums.ZeitraumEnum.Quartal_IV:
                                 quartal = 4;
                                 break;
                         }

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Basis.Tools;
 
 using Daltetec.Pelriro.Sys.Accounting;
 using Daltetec.Pelriro.Sys.Accounting.Machine;
@@ -144,6 +145,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Data
             if (_BuMa != null)
             {
                 _BuMa.Dispose();
+                _BuMa = null;
             }
         }
 

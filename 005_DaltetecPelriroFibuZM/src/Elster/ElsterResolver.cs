@@ -83,7 +83,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Elster
                 SignatureType = SignatureTypes.SigInternetgestuetzt,
             };
 
-            FillAdress(result.Address);
+            result.Address = FillAdress(result.Address);
 
             return result;
         }
@@ -465,7 +465,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Elster
             return address;
         }
 
-        private void FillAdress(AddressObject adress)
+        private AddressObject FillAdress(AddressObject adress)
         {
             if (adress == null)
             {
@@ -476,6 +476,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Elster
             adress.SenderStreet = Tools.RemoveInvalidCharacters(this._MandantObjekt.StrasseHausnummer);
             adress.SenderZipCode = Tools.RemoveInvalidCharacters(this._MandantObjekt.PLZ);
             adress.SenderCity = Tools.RemoveInvalidCharacters(this._MandantObjekt.Ort);
+            return adress;
         }
 
         /// <summary>

@@ -184,6 +184,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.PropertyPage {
       this.ctlBuchungskreise.Name = "ctlBuchungskreise";
       this.ctlBuchungskreise.Size = new System.Drawing.Size(423, 216);
       this.ctlBuchungskreise.TabIndex = 10;
+      this.changeMonitorProvider.SetMonitorChanges(this.ctlBuchungskreise, true);
       // 
       // changeMonitorProvider
       // 

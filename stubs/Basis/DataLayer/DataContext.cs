@@ -188,11 +188,16 @@ namespace Basis.DataLayer
 
         public DataTable FillTable(DbCommand command)
         {
-            DataTable table = new DataTable();
+            // SQL Server's reader gives no key columns unless asked, so a join that repeats a key loads as it is.
+            DataSet dataSet = new DataSet { EnforceConstraints = false };
+            DataTable table = dataSet.Tables.Add();
             using (NullableDataReader reader = ExecuteReader(command, CommandBehavior.CloseConnection))
             {
                 table.Load(reader.InnerReader, LoadOption.OverwriteChanges);
             }
+            table.PrimaryKey = null;
+            table.Constraints.Clear();
+            dataSet.Tables.Remove(table);
             return table;
         }
 

@@ -93,6 +93,12 @@ namespace Tampa.Elster.MicroKernel
                 record.ElsterObjectId = Convert.ToInt32(_Database.SelectValue(
                     "SELECT MAX(ElsterObjectId) FROM TAX_ElsterObject WHERE ApplicationId = @ApplicationId AND ClientId = @ClientId",
                     "@ApplicationId", elsterObject.ApplicationId, "@ClientId", elsterObject.ClientId));
+                if (elsterObject.ApplicationId == 3520)
+                {
+                    // A ZM case also goes on the send list (case type 99: 2 = order list, 7 = sent).
+                    _Database.Execute("INSERT INTO ElsterAuftrag (Id, Fallart, Status, PersonId, Datum) VALUES (@Id, 99, @Status, @ClientId, GetDate())",
+                        "@Id", record.ElsterObjectId, "@Status", send ? 7 : 2, "@ClientId", elsterObject.ClientId);
+                }
 
                 IConnector connector = record.Owner != null ? record.Owner.CreateConnector(record) : null;
                 string folder = Path.Combine(new TampaSettings().ElsterPath, send ? "Versand" : "Auftragsliste");
