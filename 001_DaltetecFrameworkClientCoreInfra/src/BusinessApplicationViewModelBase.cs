@@ -20,7 +20,6 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
     public abstract class BusinessApplicationViewModelBase : TitledViewModelBase, IBusinessApplicationViewModel, ISupportDocumentProperties, ISetupTeardown, IBusyItem
     {
         private readonly TaskQueue _TaskQueue = new TaskQueue();
-        private IViewManager _ViewManager;
         private bool _IsBusy;
         private string _BusyText;
         private bool _DocumentPropertiesAccepted;
@@ -31,11 +30,6 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         {
             StatusBarItems = new ObservableCollection<StatusBarItemViewModelBase>();
             Properties = new ObservableCollection<IDocumentPropertyViewModel>();
-        }
-
-        protected IViewManager ViewManager
-        {
-            get { return _ViewManager ?? (_ViewManager = ServiceLocator.GetInstance<IViewManager>()); }
         }
 
         public DocumentPoco DocumentPoco { get; set; }

@@ -3,6 +3,7 @@ using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
 using Daltetec.Framework.Shared.Core.SharedFunctions;
 using Shell;
+using Daltetec.Pelriro.Client.Core.Infrastructure;
 
 namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
 {
@@ -17,7 +18,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
             Container = new UnityContainer();
             Locator = new UnityServiceLocator(Container);
             Resources = new LocalizedResourceProvider();
-            ViewManager = new ViewManager();
+            ViewManager = new ViewManager(Container);
             BusyItemManager = new BusyItemManager(Resources);
             Container.RegisterInstance(Dispatcher.CurrentDispatcher);
             Container.RegisterInstance<ILocalizedResourceProvider>(Resources);

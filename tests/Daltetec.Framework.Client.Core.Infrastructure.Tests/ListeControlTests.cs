@@ -84,11 +84,11 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
             konten.ListeItemDeleted += (s, e) => deleted = e.Poco;
             konten.SelectedItem = konten.ListeItems[0];
 
-            host.ViewManager.Answer = DialogResult.No;
+            host.ViewManager.MessageBoxHandler = (text, caption, buttons) => DialogResult.No;
             konten.DeleteCommand.Execute(null);
             Assert.Equal(2, konten.ListeItems.Count);
 
-            host.ViewManager.Answer = DialogResult.Yes;
+            host.ViewManager.MessageBoxHandler = (text, caption, buttons) => DialogResult.Yes;
             konten.DeleteCommand.Execute(null);
 
             Assert.Same(pocos[0], deleted);

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Security;
 using System.Windows;
 using Microsoft.Practices.ServiceLocation;
+using Microsoft.Practices.Unity;
 using Daltetec.Framework.Shared.Core.BasicServices;
 using Daltetec.Framework.Shared.Core.BasicServices.Common;
 using Xunit;
@@ -118,9 +119,9 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
         public void SharedFunctions_ShowsTheMessageThroughTheViewManagerAndSetsUpViewModels()
         {
             var host = new Host();
-            host.ViewManager.Answer = DialogResult.No;
+            host.ViewManager.MessageBoxHandler = (text, caption, buttons) => DialogResult.No;
             var document = new Document(host.Locator);
-            host.ViewManager.RegisterModule("Liste", () => document);
+            host.Container.RegisterInstance<IViewModel>("Liste", document);
 
             DialogResult answer = SharedFunctions.ShowMessageBox(host.Locator, "Titel", "Text", DialogButtonsKind.YesNo, DialogImageKind.Question);
             Document setUp = SharedFunctions.SetupViewModel<Document>("ListRegion", "Liste", host.ViewManager);

@@ -1,11 +1,13 @@
 // Stand-in for the WPF shell's view manager (the concrete ViewManager of the Pelriro shell). It has no windows: each view gets a child container of the application container with its own
 // IServiceLocator and SetupTeardownManager, its view model is resolved there as IViewModel named by the module,
 // set up (a dummy view, which only lends its view model, is not), and torn down on close. Dialogs and message boxes are answered by DialogHandler / MessageBoxHandler
-// (the host's user); an answer of Ok or Yes runs the dialog's save command as the OK button does.
+// (the host's user); an answer of Ok or Yes runs the dialog's save command as the OK button does. Where PresentationFramework
+// is missing (Mono), views are null and only their view models are made, set up and torn down.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.ServiceLocation;
@@ -98,10 +100,10 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
                 if (state == ViewState.Normal && record.State == ViewState.Dummy)
                 {
                     record.State = ViewState.Normal;
-                    ((HostView)record.View).IsVisible = true;
-                    if (parameterizeAction == null || parameterizeAction(record.View, record.View.ViewModel))
+                    ShowView(record.View);
+                    if (parameterizeAction == null || parameterizeAction(record.View, record.ViewModel))
                     {
-                        Setup((HostView)record.View);
+                        Setup(record.ViewModel, (HostView)record.View);
                     }
                 }
 
@@ -115,8 +117,8 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             }
 
             IUnityContainer child = dummy != null ? dummy.Container : CreateChildContainer();
-            var viewModel = dummy != null && dummy.ModuleName == moduleName ? dummy.View.ViewModel : child.Resolve<IViewModel>(moduleName);
-            var view = new HostView(regionName, moduleName, viewId, child) { ViewModel = viewModel, IsVisible = state == ViewState.Normal };
+            var viewModel = dummy != null && dummy.ModuleName == moduleName ? dummy.ViewModel : child.Resolve<IViewModel>(moduleName);
+            HostView view = NewView(regionName, moduleName, viewId, child, viewModel, state == ViewState.Normal);
             if (parameterizeAction != null && !parameterizeAction(view, viewModel))
             {
                 return view;
@@ -124,28 +126,42 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
 
             lock (_Views)
             {
-                _Views.Add(new ViewRecord { RegionName = regionName, ModuleName = moduleName, ViewId = viewId, State = state, Container = child, View = view });
+                _Views.Add(new ViewRecord { RegionName = regionName, ModuleName = moduleName, ViewId = viewId, State = state, Container = child, View = view, ViewModel = viewModel });
             }
 
             if (state == ViewState.Normal)
             {
-                Setup(view);
+                Setup(viewModel, view);
             }
 
             return view;
         }
 
-        private static void Setup(HostView view)
+        private static void Setup(IViewModel viewModel, HostView view)
         {
-            var setup = view.ViewModel as ISetupTeardown;
+            var setup = viewModel as ISetupTeardown;
             if (setup != null)
             {
                 setup.SetupAsync().ContinueWith(t =>
                 {
-                    view.ViewModel.IsSetupDone = true;
-                    view.RaiseSetupDone();
+                    viewModel.IsSetupDone = true;
+                    view?.RaiseSetupDone();
                 }, TaskContinuationOptions.OnlyOnRanToCompletion);
             }
+        }
+
+        private static readonly bool HasWpf = Type.GetType("System.Windows.Window, PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null;
+
+        /// <summary>Die Ansicht, oder null ohne PresentationFramework (HostView lässt sich dort nicht anlegen).</summary>
+        private static HostView NewView(string regionName, string moduleName, Guid viewId, IUnityContainer container, IViewModel viewModel, bool isVisible)
+        {
+            return HasWpf ? CreateHostView(regionName, moduleName, viewId, container, viewModel, isVisible) : null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static HostView CreateHostView(string regionName, string moduleName, Guid viewId, IUnityContainer container, IViewModel viewModel, bool isVisible)
+        {
+            return new HostView(regionName, moduleName, viewId, container) { ViewModel = viewModel, IsVisible = isVisible };
         }
 
         private IUnityContainer CreateChildContainer()
@@ -182,6 +198,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             public ViewState State;
             public IUnityContainer Container;
             public IView View;
+            public IViewModel ViewModel;
         }
 
         public void ActivateView(IView view)
@@ -207,12 +224,18 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
 
         public void ShowView(IView view)
         {
-            ((HostView)view).IsVisible = true;
+            if (view != null)
+            {
+                ((HostView)view).IsVisible = true;
+            }
         }
 
         public void HideView(IView view)
         {
-            ((HostView)view).IsVisible = false;
+            if (view != null)
+            {
+                ((HostView)view).IsVisible = false;
+            }
         }
 
         public void HideView(string regionName, string moduleName)
@@ -240,7 +263,11 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
         /// </summary>
         public void CloseView(IView view, CancelableCommandParameter parameter)
         {
-            ViewRecord record = Find(view);
+            Close(view == null ? null : Find(view));
+        }
+
+        private void Close(ViewRecord record)
+        {
             lock (_Views)
             {
                 if (record == null || !_Views.Remove(record))
@@ -249,27 +276,25 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
                 }
             }
 
-            var hostView = (HostView)record.View;
-
-            var teardown = hostView.ViewModel as ISetupTeardown;
+            var teardown = record.ViewModel as ISetupTeardown;
             if (teardown != null)
             {
                 teardown.TeardownAsync().Wait();
             }
 
-            if (hostView.ViewModel != null)
+            if (record.ViewModel != null)
             {
-                hostView.ViewModel.IsTeardownDone = true;
+                record.ViewModel.IsTeardownDone = true;
             }
 
-            hostView.RaiseTeardownDone();
+            ((HostView)record.View)?.RaiseTeardownDone();
             if (_Views.Any(r => r.Container == record.Container))
             {
                 return;
             }
 
-            hostView.Container.Resolve<SetupTeardownManager>().RaiseDisposed();
-            hostView.Container.Dispose();
+            record.Container.Resolve<SetupTeardownManager>().RaiseDisposed();
+            record.Container.Dispose();
         }
 
         public void CloseViewModel(IViewModel viewModel, CancelableCommandParameter parameter)
@@ -277,13 +302,10 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             ViewRecord record;
             lock (_Views)
             {
-                record = _Views.FirstOrDefault(r => r.View.ViewModel == viewModel);
+                record = _Views.FirstOrDefault(r => r.ViewModel == viewModel);
             }
 
-            if (record != null)
-            {
-                CloseView(record.View, parameter);
-            }
+            Close(record);
         }
 
         public DialogResult ActivateViewAsDialog(string moduleName, DialogButtonsKind buttonKind, DialogImageInfo image, Action<IView, IViewModel> parameterizeAction)
@@ -329,7 +351,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
         {
             IUnityContainer container = DialogContainer ?? _Container;
             var viewModel = container.Resolve<IViewModel>(moduleName);
-            var view = new HostView(null, moduleName, Guid.Empty, container) { ViewModel = viewModel, IsVisible = true };
+            HostView view = NewView(null, moduleName, Guid.Empty, container, viewModel, true);
             if (parameterizeAction != null && !parameterizeAction(view, viewModel))
             {
                 return DialogResult.Cancel;
