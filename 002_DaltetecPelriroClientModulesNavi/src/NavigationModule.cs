@@ -53,6 +53,9 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
             _Container.RegisterType<IViewModel>("MainWindowContent", new InjectionFactory(c => c.Resolve<NavigationContainerViewModel>()));
             _Container.RegisterType<IViewModel, SearchDocumentViewModel>("NavigationModuleSearchView");
             _Container.RegisterType<IViewModel, ApplyFilterGroupsViewModel>("NavigationModuleApplyFilterGroupsView");
+            _Container.RegisterType<IViewModel, AddDocumentTemplateViewModel>("AddDocumentTemplate");
+            _Container.RegisterType<IViewModel, AddRegisterViewModel>("AddRegister");
+            _Container.RegisterType<IViewModel, LinkPropertiesViewModel>("NavigationModuleLinkProperiesView");
 
             // Regionen
             _Container.RegisterType<IRegionBehavior, RibbonWindowRegionBehavior>("RibbonWindowRegion");

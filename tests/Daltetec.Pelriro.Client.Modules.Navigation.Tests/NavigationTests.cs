@@ -166,30 +166,56 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.Tests
         }
 
         [Fact]
-        public void AddDocument_StoresTheChosenDocumentsUnderTheRegister()
+        public void AddDocument_OffersTheCompanysTemplatesAndStoresTheChosenOneUnderTheRegister()
         {
             NavigationCmc cmc = _Host.Open(1, 2023);
             var register = Host.Node<RegisterViewModel>(cmc, "2023/Steuern");
-            DocumentTemplatePoco kontenblatt = Host.Node<DocumentViewModel>(cmc, "2023/Buchhaltung/Kontenblatt").DocumentPoco.DocumentTemplate;
-            var chosen = new DocumentPoco { DocumentName = "Kontenblatt Steuern", CalendarYear = 2023, FolderStructureType = FolderStructureType.Document, DocumentTemplate = kontenblatt, Parent = register.DocumentPoco };
+            register.IsSelectedInTree = true;
+            List<string> offered = null;
+            AnswerDialogs(cmc, "AddDocumentTemplate", viewModel =>
+            {
+                var dialog = (AddDocumentTemplateViewModel)viewModel;
+                offered = dialog.Templates.Select(t => t.Title).ToList();
+                dialog.SelectedTemplate = dialog.Templates.Single(t => t.Title == "Kontenblatt");
+            });
 
-            AddThenSelect(() => new AddDocumentAfterDialog(register, _Host.ViewManager).Add(new List<DocumentPoco> { chosen }));
+            AddThenSelect(() => { new AddDocumentByDialog(register, _Host.ViewManager).Execute(null); return true; });
 
-            Assert.Equal(new[] { "Kontenblatt Steuern", "Umsatzsteuer 2023" }, register.Items.Select(i => i.Title));
-            Assert.Contains(ServerEntries, e => e.Name == "Kontenblatt Steuern" && e.IdParent == register.DocumentPoco.IdFolderStructure);
+            Assert.Equal(new[] { "Bilanz", "Kontenblatt", "Stammblatt", "Umsatzsteuer" }, offered);
+            Assert.Equal(new[] { "Kontenblatt", "Umsatzsteuer 2023" }, register.Items.Select(i => i.Title));
+            Assert.IsType<DocumentViewModel>(register.Items.First());
+            Assert.Contains(ServerEntries, e => e.Name == "Kontenblatt" && e.Type == FolderStructureType.Document && e.Year == 2023 && e.IdParent == register.DocumentPoco.IdFolderStructure);
         }
 
         [Fact]
-        public void AddRegister_StoresTheNewRegister()
+        public void AddRegister_StoresTheNamedRegisterAndRefusesANameUsedBesideIt()
         {
             NavigationCmc cmc = _Host.Open(1, 2023);
             var register = Host.Node<RegisterViewModel>(cmc, "2023/Steuern");
-            var chosen = new DocumentPoco { DocumentName = "Lohn", CalendarYear = 2023, FolderStructureType = FolderStructureType.Register, DocumentTemplate = register.DocumentPoco.DocumentTemplate };
-
-            AddThenSelect(() => new AddRegisterAfterDialog(register, _Host.ViewManager).Add(new List<DocumentPoco> { chosen }));
+            register.IsSelectedInTree = true;
+            var command = new AddRegisterByDialog(register, _Host.ViewManager);
+            AnswerDialogs(cmc, "AddRegister", viewModel => ((AddRegisterViewModel)viewModel).Name = "Lohn");
+            AddThenSelect(() => { command.Execute(null); return true; });
+            AnswerDialogs(cmc, "AddRegister", viewModel => ((AddRegisterViewModel)viewModel).Name = " lohn ");
+            command.Execute(null);
 
             Assert.IsType<RegisterViewModel>(register.Items.Single(i => i.Title == "Lohn"));
+            Assert.Single(ServerEntries, e => e.Name.ToLower().Trim() == "lohn");
             Assert.Contains(ServerEntries, e => e.Name == "Lohn" && e.Type == FolderStructureType.Register && e.IdParent == register.DocumentPoco.IdFolderStructure);
+        }
+
+        [Fact]
+        public void LinkProperties_RenameTheLinkInTreeAndServer()
+        {
+            NavigationCmc cmc = _Host.Open(1, 2024);
+            var link = Host.Node<DocumentViewModel>(cmc, "2024/Buchhaltung/Freigabe Kunde");
+            AnswerDialogs(cmc, "NavigationModuleLinkProperiesView", viewModel => ((LinkPropertiesViewModel)viewModel).Name = "Freigabe Kunde Meier");
+
+            // ShowPropertiesCommand's call without the window's width and place (PresentationFramework).
+            _Host.ViewManager.ActivateViewAsDialog("NavigationModuleLinkProperiesView", DialogButtonsKind.OkCancel, (DialogImageInfo)null, (v, vm) => ((ISetupTeardown)vm).SetupParameter = link);
+
+            Assert.Equal("Freigabe Kunde Meier", link.Title);
+            Assert.Equal("Freigabe Kunde Meier", ServerEntries.Single(e => e.Id == link.DocumentPoco.IdFolderStructure).Name);
         }
 
         [Fact]
@@ -317,23 +343,50 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.Tests
             Assert.True(added || error is NotImplementedException, error == null ? "nothing added" : error.ToString());
         }
 
-        /// <summary>The add commands past their dialog (the dialog's setup needs PresentationFramework): the chosen entries.</summary>
-        private sealed class AddDocumentAfterDialog : AddDocumentCommand
+        /// <summary>
+        /// The user's part in the window's dialogs: the shell sets the dialog's view model up, the user fills it in and
+        /// answers OK (the view manager then runs its save as the OK button does).
+        /// </summary>
+        private void AnswerDialogs(NavigationCmc cmc, string expectedView, Action<IViewModel> fillIn)
         {
-            public AddDocumentAfterDialog(RegisterViewModel register, IViewManager viewManager)
+            _Host.ViewManager.DialogContainer = cmc.ServiceLocator.GetInstance<IUnityContainer>();
+            _Host.ViewManager.DialogHandler = (module, viewModel) =>
+            {
+                Assert.Equal(expectedView, module);
+                fillIn(viewModel);
+                return DialogResult.Ok;
+            };
+        }
+
+        /// <summary>The add commands with their dialog; the dialog window's size and place need PresentationFramework.</summary>
+        private sealed class AddDocumentByDialog : AddDocumentCommand
+        {
+            public AddDocumentByDialog(RegisterViewModel register, IViewManager viewManager)
                 : base(register, viewManager, register.LocalizedResourceProvider)
             {
             }
 
-            public bool Add(object chosen)
+            protected override void InitializeViewStartupProperties(IView view)
             {
-                return AddNewFolderStructureEntries(chosen);
             }
         }
 
-        private sealed class AddRegisterAfterDialog : AddRegisterCommand
+        private sealed class AddRegisterByDialog : AddRegisterCommand
         {
-            public AddRegisterAfterDialog(RegisterViewModel register, IViewManager viewManager)
+            public AddRegisterByDialog(RegisterViewModel register, IViewManager viewManager)
+                : base(register, viewManager, register.LocalizedResourceProvider)
+            {
+            }
+
+            protected override void InitializeViewStartupProperties(IView view)
+            {
+            }
+        }
+
+        /// <summary>The add-document command past its dialog: the chosen entries.</summary>
+        private sealed class AddDocumentAfterDialog : AddDocumentCommand
+        {
+            public AddDocumentAfterDialog(RegisterViewModel register, IViewManager viewManager)
                 : base(register, viewManager, register.LocalizedResourceProvider)
             {
             }

@@ -357,6 +357,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
                 return DialogResult.Cancel;
             }
 
+            (viewModel as ISetupTeardown)?.SetupAsync().Wait();
             DialogResult result = DialogHandler(moduleName, viewModel);
             if ((result == DialogResult.Ok || result == DialogResult.Yes) && viewModel.CompositeSaveCommand.CanExecute(null))
             {
