@@ -196,12 +196,15 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
                 return false;
             }
 
-            LoadCompany(CancellationToken.None);
-            if (_StructureYearManager != null)
+            // Der Jahresmanager erkennt gelöschte Jahre an den Jahren des Mandanten, die der Server nicht mehr nennt:
+            // er bekommt die neuen Jahre, bevor LoadCompany sie übernimmt.
+            CompanyPoco company = ServiceLocator.ExecuteChannelFunc<IPelriroService, CompanyPoco>(s => s.GetCompanyByPerson(_CurrentCompany.PersonId));
+            if (_StructureYearManager != null && company != null)
             {
-                _StructureYearManager.ReloadFolderStructure(_CurrentCompany.CompanyYears, CancellationToken.None);
+                _StructureYearManager.ReloadFolderStructure(company.CompanyYears, CancellationToken.None);
             }
 
+            LoadCompany(CancellationToken.None);
             return true;
         }
 

@@ -97,8 +97,10 @@ namespace ClientShell
             container.RegisterInstance<IExceptionManager>(new ExceptionManager(viewManager));
             container.RegisterInstance<IBusyItemManager>(new Shell.BusyItemManager(container.Resolve<ILocalizedResourceProvider>()));
             container.RegisterInstance<IHelpProvider>(new Shell.HelpProvider());
+            container.RegisterType<IRibbon, Ribbon>(new HierarchicalLifetimeManager());
             container.RegisterInstance<Microsoft.Practices.Composite.Regions.IRegionManager>(new RegionManager(null, "WindowRegion", "RibbonWindowRegion", "DocumentRegion"));
             container.RegisterInstance<ISplashScreen>(new SplashScreen());
+            container.RegisterInstance(new WindowPositionService());
             container.RegisterType<IAccessControlCmc, AccessControlCmcClient>(new ContainerControlledLifetimeManager());
             container.RegisterType<ISettingCmc, SettingCmcClient>(new ContainerControlledLifetimeManager());
             container.RegisterInstance<ILicensingCmc>(new Licensing.LicensingCmc());
