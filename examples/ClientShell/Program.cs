@@ -25,6 +25,7 @@ using Daltetec.Pelriro.Client.Core.Infrastructure;
 using Daltetec.Pelriro.Client.Legacy.Common.Helpers;
 using Daltetec.Pelriro.Client.Modules.Allgemein;
 using Daltetec.Pelriro.Client.Modules.Navigation;
+using Daltetec.Pelriro.Client.Modules.Startup.Navigation;
 
 namespace ClientShell
 {
@@ -51,6 +52,7 @@ namespace ClientShell
             {
                 server.Open();
                 IUnityContainer container = Bootstrap();
+                container.RegisterInstance<ICompanyBrowser>(new CompanyBrowser(companyNumber));
 
                 // Ein Mandantenfenster: sein Unterkontainer mit dem NavigationCmc des Fensters.
                 IUnityContainer window = container.CreateChildContainer();
@@ -101,6 +103,8 @@ namespace ClientShell
             container.RegisterInstance<Microsoft.Practices.Composite.Regions.IRegionManager>(new RegionManager(null, "WindowRegion", "RibbonWindowRegion", "DocumentRegion"));
             container.RegisterInstance<ISplashScreen>(new SplashScreen());
             container.RegisterInstance(new WindowPositionService());
+            container.RegisterType<INavigationWindowManager, NavigationWindowManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<INavigationWindowInitializer, NavigationWindowInitializer>();
             container.RegisterType<IAccessControlCmc, AccessControlCmcClient>(new ContainerControlledLifetimeManager());
             container.RegisterType<ISettingCmc, SettingCmcClient>(new ContainerControlledLifetimeManager());
             container.RegisterInstance<ILicensingCmc>(new Licensing.LicensingCmc());
