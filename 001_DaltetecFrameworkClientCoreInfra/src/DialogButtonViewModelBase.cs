@@ -15,9 +15,5 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         }
 
         public DialogResult DialogResult { get; private set; }
-
-        public bool IsDefault { get; set; }
-
-        public bool IsCancel { get; set; }
     }
 }

@@ -1,28 +1,13 @@
 /*
- * Gives access to the resources in DialogResources.resx; the views and view models read them by key through
- * ILocalizedResourceProvider with the base name of this class.
+ * Names the resources in DialogResources.resx: the views and view models read them by key through
+ * ILocalizedResourceProvider with the full name of this class as base name.
  */
 namespace Daltetec.Framework.Client.Core.Infrastructure
 {
     public class DialogResources
     {
-        private static global::System.Resources.ResourceManager resourceMan;
-
         internal DialogResources()
         {
-        }
-
-        public static global::System.Resources.ResourceManager ResourceManager
-        {
-            get
-            {
-                if (object.ReferenceEquals(resourceMan, null))
-                {
-                    resourceMan = new global::System.Resources.ResourceManager("Daltetec.Framework.Client.Core.Infrastructure.DialogResources", typeof(DialogResources).Assembly);
-                }
-
-                return resourceMan;
-            }
         }
     }
 }

@@ -62,8 +62,6 @@ namespace DevExpress.XtraRichEdit
             set => _Box.Text = value ?? string.Empty;
         }
 
-        internal RichTextBox Box => _Box;
-
         public void ScrollToCaret() => _Box.ScrollToCaret();
 
         public RichEditCommand CreateCommand(RichEditCommandId id) => new RichEditCommand(this, id);

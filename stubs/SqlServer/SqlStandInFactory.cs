@@ -28,8 +28,6 @@ namespace Pelriro.SqlServerStandIn
 {
     public sealed class SqlStandInFactory : DbProviderFactory
     {
-        public const string InvariantName = "Pelriro.SqlServerStandIn";
-
         public static readonly SqlStandInFactory Instance = new SqlStandInFactory();
 
         public override DbConnection CreateConnection() => new SqlStandInConnection();

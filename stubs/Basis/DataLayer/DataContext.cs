@@ -61,11 +61,6 @@ namespace Basis.DataLayer
             return command;
         }
 
-        public DbCommand CreateCommand(string commandText)
-        {
-            return CreateCommand(commandText, CommandType.Text);
-        }
-
         public DbParameter CreateParameter(string name, object value)
         {
             DbParameter parameter = _Factory.CreateParameter();
@@ -118,11 +113,6 @@ namespace Basis.DataLayer
             }
         }
 
-        public NullableDataReader ExecuteReader(DbCommand command)
-        {
-            return ExecuteReader(command, CommandBehavior.CloseConnection);
-        }
-
         public NullableDataReader ExecuteReader(string commandText, CommandBehavior behavior)
         {
             return ExecuteReader(CreateCommand(commandText, CommandType.Text), behavior);
@@ -131,11 +121,6 @@ namespace Basis.DataLayer
         public NullableDataReader ExecuteReader(string commandText, CommandType commandType, CommandBehavior behavior, params DbParameter[] parameters)
         {
             return ExecuteReader(CreateCommand(commandText, commandType, parameters), behavior);
-        }
-
-        public NullableDataReader ExecuteReader(string commandText)
-        {
-            return ExecuteReader(commandText, CommandBehavior.CloseConnection);
         }
 
         public object ExecuteScalar(string commandText, CommandType commandType, params DbParameter[] parameters)

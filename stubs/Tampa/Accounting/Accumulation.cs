@@ -108,13 +108,10 @@ namespace Tampa.Accounting.Data.Data
             : base(personId, year, database)
         {
             Kind = kind;
-            Selection = selection;
             OnlyWithVatId = onlyWithVatId;
         }
 
         public int Kind { get; private set; }
-
-        public TurnoverTaxAccumulationMandatorSelectionDataSource Selection { get; private set; }
 
         public bool OnlyWithVatId { get; private set; }
 

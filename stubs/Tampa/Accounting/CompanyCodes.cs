@@ -135,8 +135,6 @@ namespace Tampa.Forms.CompanyCode
         /// <summary>Whether the buttons of the list are shown.</summary>
         public bool ButtonIsVisible { get; set; }
 
-        public event EventHandler ItemsChanged;
-
         /// <summary>Reads the company codes from the data source.</summary>
         public void BeginLoad()
         {
@@ -191,7 +189,6 @@ namespace Tampa.Forms.CompanyCode
             {
                 item.Evaluation = value;
             }
-            ItemsChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

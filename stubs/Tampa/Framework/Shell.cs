@@ -80,11 +80,6 @@ namespace Tampa.Framework.Library.UI
             _RootWorkItem.Workspaces.Add(_Documents, DocumentWorkspace);
         }
 
-        public WorkItem RootWorkItem
-        {
-            get { return _RootWorkItem; }
-        }
-
         /// <summary>The document shown on the selected tab.</summary>
         public TampaBaseWorkItem ActiveWorkItem
         {

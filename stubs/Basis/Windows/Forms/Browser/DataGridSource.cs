@@ -24,12 +24,6 @@ namespace Basis.Windows.Forms.Browser
         /// <summary>Reads the rows anew.</summary>
         public abstract DataTable GetData();
 
-        /// <summary>The object behind a row of the last GetData (the DataRow itself for table sources).</summary>
-        public virtual object GetListObject(DataRow row)
-        {
-            return row;
-        }
-
         /// <summary>Lets the grid write into every column (rules and callers set cell values).</summary>
         protected static DataTable MakeWritable(DataTable table)
         {
@@ -79,7 +73,6 @@ namespace Basis.Windows.Forms.Browser
     public class DataGridSourceObject : DataGridSourceBase
     {
         private readonly object _Items;
-        private readonly Dictionary<DataRow, object> _ListObjects = new Dictionary<DataRow, object>();
 
         public DataGridSourceObject(object items)
             : this(items, null)
@@ -94,7 +87,6 @@ namespace Basis.Windows.Forms.Browser
 
         public override DataTable GetData()
         {
-            _ListObjects.Clear();
             if (_Items is DataSet dataSet)
             {
                 return MakeWritable(dataSet.Tables.Count > 0 ? dataSet.Tables[0].Copy() : new DataTable());
@@ -127,16 +119,9 @@ namespace Basis.Windows.Forms.Browser
                     row[property.Name] = property.GetValue(item) ?? DBNull.Value;
                 }
                 table.Rows.Add(row);
-                _ListObjects[row] = item;
             }
             table.AcceptChanges();
             return table;
-        }
-
-        public override object GetListObject(DataRow row)
-        {
-            object item;
-            return _ListObjects.TryGetValue(row, out item) ? item : row;
         }
 
         private static Type ItemType(IEnumerable items)

@@ -80,8 +80,6 @@ namespace Basis.Windows.Forms.Browser
             }
         }
 
-        public DataGridSourceBase GridSource => _Source;
-
         /// <summary>The rows read from the data source, in its order; null before a source is set.</summary>
         public DataGridRowCollection Rows => _Rows;
 
@@ -155,12 +153,6 @@ namespace Basis.Windows.Forms.Browser
         /// <summary>The WinForms grid that shows the rows.</summary>
         public System.Windows.Forms.DataGridView InnerGrid => _Grid;
 
-        /// <summary>Reads the rows of the current source again and lays them out anew.</summary>
-        public void RefreshData()
-        {
-            LoadData();
-        }
-
         internal bool IsFilteredOut(DataGridRow row)
         {
             if (string.IsNullOrEmpty(_RowFilter) || _Table == null)
@@ -204,7 +196,7 @@ namespace Basis.Windows.Forms.Browser
             List<DataGridRow> rows = new List<DataGridRow>();
             foreach (DataRow dataRow in _Table.Rows)
             {
-                DataGridRow row = new DataGridRow(this, band, dataRow, rows.Count, _Source.GetListObject(dataRow));
+                DataGridRow row = new DataGridRow(this, band, dataRow, rows.Count);
                 rows.Add(row);
                 _RowMap[dataRow] = row;
             }

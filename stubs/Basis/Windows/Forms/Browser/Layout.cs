@@ -209,13 +209,12 @@ namespace Basis.Windows.Forms.Browser
 
     public class DataGridRow
     {
-        internal DataGridRow(DataGridView owner, DataGridBand band, DataRow dataRow, int index, object listObject)
+        internal DataGridRow(DataGridView owner, DataGridBand band, DataRow dataRow, int index)
         {
             Owner = owner;
             Band = band;
             DataRow = dataRow;
             Index = index;
-            ListObject = listObject;
             Cells = new DataGridCellCollection(this, band);
         }
 
@@ -227,9 +226,6 @@ namespace Basis.Windows.Forms.Browser
 
         /// <summary>Position in the data source.</summary>
         public int Index { get; }
-
-        /// <summary>The object the row shows (for object sources), else its DataRow.</summary>
-        public object ListObject { get; }
 
         public DataGridCellCollection Cells { get; }
 

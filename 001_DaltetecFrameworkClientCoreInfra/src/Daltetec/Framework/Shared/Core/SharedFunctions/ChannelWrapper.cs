@@ -13,32 +13,19 @@ namespace Daltetec.Framework.Shared.Core.SharedFunctions
         private readonly ChannelClient _Client;
 
         public ChannelWrapper(ChannelFactoryWrapperBase owner, INavigationContext navigationContext, bool isModuleChannel, string endpointConfigurationName, Uri address, string dnsIdentity, bool isTransaction)
-            : this(owner, navigationContext, isModuleChannel, isTransaction, new ChannelClient(endpointConfigurationName, CreateAddress(address, dnsIdentity)))
+            : this(new ChannelClient(endpointConfigurationName, CreateAddress(address, dnsIdentity)))
         {
         }
 
         public ChannelWrapper(ChannelFactoryWrapperBase owner, INavigationContext navigationContext, bool isModuleChannel, Binding binding, Uri address, string dnsIdentity, bool isTransaction)
-            : this(owner, navigationContext, isModuleChannel, isTransaction, new ChannelClient(binding, CreateAddress(address, dnsIdentity)))
+            : this(new ChannelClient(binding, CreateAddress(address, dnsIdentity)))
         {
         }
 
-        private ChannelWrapper(ChannelFactoryWrapperBase owner, INavigationContext navigationContext, bool isModuleChannel, bool isTransaction, ChannelClient client)
+        private ChannelWrapper(ChannelClient client)
         {
-            Owner = owner;
-            NavigationContext = navigationContext;
-            IsModuleChannel = isModuleChannel;
-            IsTransaction = isTransaction;
             _Client = client;
         }
-
-        public ChannelFactoryWrapperBase Owner { get; private set; }
-
-        public INavigationContext NavigationContext { get; private set; }
-
-        /// <summary>Ob der Kanal zu einem Moduldienst (statt zum Basisdienst) führt.</summary>
-        public bool IsModuleChannel { get; private set; }
-
-        public bool IsTransaction { get; private set; }
 
         public ClientBase<TChannel> Client
         {
