@@ -24,6 +24,7 @@ using Daltetec.Pelriro.Client.Core.GlobalCmcs;
 using Daltetec.Pelriro.Client.Core.Infrastructure;
 using Daltetec.Pelriro.Client.Legacy.Common.Helpers;
 using Daltetec.Pelriro.Client.Modules.Allgemein;
+using Daltetec.Pelriro.Client.Modules.Allgemein.YearForward;
 using Daltetec.Pelriro.Client.Modules.Navigation;
 using Daltetec.Pelriro.Client.Modules.Startup.Navigation;
 
@@ -120,6 +121,7 @@ namespace ClientShell
 
             new NavigationModule(container).Initialize();
             new AllgemeinModuleWithoutWpfOnMono(container).Initialize();
+            container.RegisterType<IViewModel, YearForwardViewModel>("Daltetec.Pelriro.Shared.Core.Allgemein.YearForward");
             return container;
         }
 
