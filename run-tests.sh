@@ -12,7 +12,7 @@ runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.conso
 passed=0; failed=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   [ -e "$dll" ] || continue
-  out=$(cd "$(dirname "$dll")" && mono "$runner" "$(basename "$dll")" -nologo -noappdomain 2>&1)
+  out=$(cd "$(dirname "$dll")" && timeout 1200 mono "$runner" "$(basename "$dll")" -nologo -noappdomain 2>&1)
   echo "$out"
   total=$(echo "$out" | sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' | tail -1)
   if [ -z "$total" ]; then failed=$((failed + 1)); continue; fi
