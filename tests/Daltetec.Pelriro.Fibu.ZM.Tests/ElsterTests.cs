@@ -1,5 +1,5 @@
 // Jobs of issue 8 around ELSTER: plausibility check (error list, no errors), order list and direct
-// send on the stand-in, the reports made (list, detail), deleting the last report, the ERiC check.
+// send on the stand-in, the reports made (list, detail), deleting the last report, the ERiC check, the log.
 using System;
 using System.IO;
 using System.Linq;
@@ -145,6 +145,35 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
             {
                 Assert.DoesNotContain("ERiC Systemcheck", u.Menue());
             }
+        }
+
+        [Fact]
+        public void Log_anzeigen_oeffnet_Eric_log_mit_dem_zugeordneten_Programm()
+        {
+            // The desktop's opener (xdg-open, which Mono's shell-execute calls) is replaced by a script that notes its argument.
+            string ordner = Path.Combine(Path.GetTempPath(), "zm-xdg-open");
+            string notiz = Path.Combine(ordner, "geoeffnet.txt");
+            Directory.CreateDirectory(ordner);
+            File.Delete(notiz);
+            File.WriteAllText(Path.Combine(ordner, "xdg-open"), "#!/bin/sh\necho \"$1\" > \"" + notiz + "\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(ordner, "xdg-open")).WaitForExit();
+            string log = Path.Combine(Tampa.Elster.MicroKernel.Utilities.BuildElsterLogPath(), "Eric.log");
+            Directory.CreateDirectory(Path.GetDirectoryName(log));
+            File.AppendAllText(log, "Testeintrag" + Environment.NewLine);
+            string pfad = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", ordner + Path.PathSeparator + pfad);
+            try
+            {
+                using (var u = new ZMUmgebung())
+                {
+                    u.Befehl("//TAX.Elster.LogAnzeigen");
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", pfad);
+            }
+            Assert.Equal(Path.GetFullPath(log), Path.GetFullPath(File.ReadAllText(notiz).Trim()));
         }
     }
 }
