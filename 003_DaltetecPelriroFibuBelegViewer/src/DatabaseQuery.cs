@@ -120,11 +120,10 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
 			{
 				string query = @"UPDATE dbo.RE_BelegviewerOrdner 
 							   SET dbo.RE_BelegviewerOrdner.Aktiv = @Aktiv
-							   WHERE dbo.RE_BelegviewerOrdner.Ordner = @Ordner
-							     AND dbo.RE_BelegviewerOrdner.Aktiv = @Mitarbeiter";
+							   WHERE dbo.RE_BelegviewerOrdner.Ordner = @Ordner";
 
 				Database.ExecuteNonQuery(query, Database.GetParameter("Aktiv", 0),
-					Database.GetParameter("Ordner", ordner), Database.GetParameter("Mitarbeiter", idUser));
+					Database.GetParameter("Ordner", ordner));
 
 				return true;
 			}

@@ -153,9 +153,10 @@ namespace Pelriro.SqlServerStandIn
         /// months @Monat (all when empty), company codes @BK (all when empty), @Zustand (1 preliminary, 2 final, else both),
         /// without closing bookings unless @Abschluss = 1, without British VAT ids from @Brexit on. @Typ = 'S' holds back
         /// the other services: with @MonatSonstL = 0 they are left out, else deliveries are taken from month @MonatSonstL
-        /// and other services from the months @Monat. @Auspraegung 1 gives every booking, 2 the sums per VAT id and type,
-        /// 3 these with the amounts reported so far for period @Zeitraum (also those no longer booked), 4 only the sums that
-        /// differ from them; @Count = 1 gives the number of those (column Anzahl) instead.
+        /// and other services from the months @Monat. @Auspraegung 1 gives every booking, 2 the sums per VAT id and type
+        /// in whole euros (cents dropped, as the work item's comparison with the VAT return does), 3 these with the
+        /// amounts reported so far for period @Zeitraum (also those no longer booked), 4 only the sums that differ from
+        /// them; @Count = 1 gives the number of those (column Anzahl) instead.
         /// </summary>
         public static void REs_ZusammenfassendeMeldung_Get(ProcedureCall call)
         {
@@ -216,7 +217,7 @@ namespace Pelriro.SqlServerStandIn
                 }
             }
             var summen = zeilen.GroupBy(r => Tuple.Create(Convert.ToString(r["Umsatzsteuer-IdNr."]), Convert.ToString(r["Typ"])))
-                .ToDictionary(g => g.Key, g => g.Sum(r => Convert.ToDecimal(r["Betrag"])));
+                .ToDictionary(g => g.Key, g => Math.Floor(g.Sum(r => Convert.ToDecimal(r["Betrag"]))));
             foreach (var schluessel in summen.Keys.Union(gemeldet.Keys).OrderBy(k => k.Item1, StringComparer.Ordinal).ThenBy(k => k.Item2))
             {
                 decimal betrag, betragGemeldet;

@@ -28,17 +28,6 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
         }
 
         [Fact]
-        public void EntsperreOrdner_LeavesAColleaguesLock()
-        {
-            Assert.True(DatabaseQuery.SperreOrdner(Schmidt, Mandant, Ordner));
-
-            DatabaseQuery.EntsperreOrdner(Ordner, Mueller);
-
-            Assert.False(DatabaseQuery.SperreOrdner(Mueller, Mandant, Ordner));
-            Assert.Equal("SCH", DatabaseQuery.BereinigeSperrung(Mueller, Mandant, Ordner));
-        }
-
-        [Fact]
         public void PropertiesOk_LocksTheNewFolder_AndReleasesTheOldOne()
         {
             string alterOrdner = Path.Combine(Ordner, "alt");

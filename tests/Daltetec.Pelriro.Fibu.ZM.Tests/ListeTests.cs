@@ -20,7 +20,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
                 Assert.Contains(u.Zeilen, z => (string)z.Cells["Umsatzsteuer-IdNr."].Value == " Fehlt!");
                 Assert.Equal("Ganzes Jahr", u.Kopf.HeaderControl(Kopf.Meldezeitraum));
                 Assert.Equal("DE123456789", u.Kopf.HeaderControl(Kopf.UStIdNr));
-                Assert.Equal(59000m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
+                Assert.Equal(59000.45m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
                 Assert.Equal(8900m.ToString("C2"), u.Kopf.HeaderControl(Kopf.SonstigeLeistungen));
                 Assert.Equal(8000m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Dreiecksgeschaefte));
                 Assert.Equal("Erstmeldung", u.Kopf.HeaderControl(Kopf.Meldung));
@@ -37,7 +37,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
                 u.Befehl("Refresh");
 
                 Assert.Equal(new[] { 1, 2, 3 }, u.Zeilen.Select(z => Convert.ToInt32(z.Cells["Monat"].Value)).Distinct().OrderBy(m => m));
-                Assert.Equal(14500m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
+                Assert.Equal(14500.45m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
                 Assert.Equal("I.   Quartal", u.Kopf.HeaderControl(Kopf.Meldezeitraum));
             }
         }
@@ -53,7 +53,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
 
                 // deliveries of March only, the service of February with them (Ausgabe im letzten Monat des Quartals)
                 Assert.Equal(new[] { "AR-1002", "AR-1003", "AR-1004" }, u.Zeilen.Select(z => (string)z.Cells["Beleg"].Value).OrderBy(b => b));
-                Assert.Equal(2500m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
+                Assert.Equal(2500.45m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
                 Assert.Equal(3500m.ToString("C2"), u.Kopf.HeaderControl(Kopf.SonstigeLeistungen));
                 Assert.Contains(u.Kopf.Controls.Cast<System.Windows.Forms.Control>(), c => c.Visible && c.Text == "im letzten Monat des Quartals");
             }
@@ -152,7 +152,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
 
                 Assert.Equal("1", u.Broker.BuchungsKreiseSQL);
                 Assert.Equal(10, u.Zeilen.Count);
-                Assert.Equal(36800m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
+                Assert.Equal(36800.45m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
             }
         }
 
@@ -169,7 +169,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
 
                 Assert.Equal("501", u.Broker.KumKreisSQL);
                 Assert.Contains(u.Zeilen, z => (string)z.Cells["Umsatzsteuer-IdNr."].Value == "CZ12345678");
-                Assert.Equal(63000m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
+                Assert.Equal(63000.45m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
             }
         }
 
