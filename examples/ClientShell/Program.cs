@@ -3,9 +3,12 @@
 // registers the shell's services, initializes the navigation and Allgemein modules and opens the navigation of
 // the company whose number is given, as a company window does: the window's child container, its NavigationCmc,
 // the company's years and the folder structure of its structure years, then prints the tree that was loaded.
+// Its module catalog holds the document applications (stand-ins) under the module names of the server's templates.
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Threading;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.Unity;
@@ -15,6 +18,7 @@ using AppServer;
 using Daltetec.Framework.Client.Core.Infrastructure;
 using Daltetec.Framework.Client.Core.Infrastructure.ClientModelCachesInterfaces;
 using Daltetec.Framework.Client.Modules.Navigation;
+using Daltetec.Framework.Client.Modules.OemResources.Views;
 using Daltetec.Framework.Shared.Core.AccessControl;
 using Daltetec.Framework.Shared.Core.BasicServices;
 using Daltetec.Framework.Shared.Core.BusinessEntities;
@@ -25,8 +29,11 @@ using Daltetec.Pelriro.Client.Core.Infrastructure;
 using Daltetec.Pelriro.Client.Legacy.Common.Helpers;
 using Daltetec.Pelriro.Client.Modules.Allgemein;
 using Daltetec.Pelriro.Client.Modules.Allgemein.YearForward;
+using Daltetec.Pelriro.Client.Modules.Allgemein.ProductInfo;
 using Daltetec.Pelriro.Client.Modules.Navigation;
 using Daltetec.Pelriro.Client.Modules.Startup.Navigation;
+
+[assembly: AssemblyVersion("26.310.0")]
 
 namespace ClientShell
 {
@@ -37,6 +44,8 @@ namespace ClientShell
             // Mono's WCF finds a configured contract by asking the loaded assemblies in load order and fails at the
             // first one whose types need PresentationFramework: the contracts' assembly is loaded first.
             typeof(IFrameworkSvc).Assembly.GetName();
+            // The shell carries the OEM resources; the resource provider finds them among the loaded assemblies.
+            typeof(OemResources).Assembly.GetName();
             int companyNumber;
             if (args.Length != 1 || !int.TryParse(args[0], out companyNumber))
             {
@@ -101,7 +110,6 @@ namespace ClientShell
             container.RegisterInstance<IBusyItemManager>(new Shell.BusyItemManager(container.Resolve<ILocalizedResourceProvider>()));
             container.RegisterInstance<IHelpProvider>(new Shell.HelpProvider());
             container.RegisterType<IRibbon, Ribbon>(new HierarchicalLifetimeManager());
-            container.RegisterInstance<Microsoft.Practices.Composite.Regions.IRegionManager>(new RegionManager(null, "WindowRegion", "RibbonWindowRegion", "DocumentRegion"));
             container.RegisterInstance<ISplashScreen>(new SplashScreen());
             container.RegisterInstance(new WindowPositionService());
             container.RegisterType<INavigationWindowManager, NavigationWindowManager>(new ContainerControlledLifetimeManager());
@@ -117,13 +125,29 @@ namespace ClientShell
             container.RegisterInstance(new VersionPoco { Jahr = version.Major, Version = version.Minor, Build = version.Build });
             var modules = new ModuleManager();
             modules.AddModule(LegacyVbModule.ModuleName, () => new LegacyVbModule(container));
+            foreach (string moduleName in DocumentApplications)
+            {
+                modules.AddModule(moduleName, () => new DocumentApplicationModule(container, moduleName));
+            }
+
             container.RegisterInstance<Microsoft.Practices.Composite.Modularity.IModuleManager>(modules);
+            container.RegisterType<IViewModel, FileSystemBrowserViewModel>(FileSystemBrowserViewModel.ViewName);
+            ShellWindows.Register(container);
 
             new NavigationModule(container).Initialize();
             new AllgemeinModuleWithoutWpfOnMono(container).Initialize();
             container.RegisterType<IViewModel, YearForwardViewModel>("Daltetec.Pelriro.Shared.Core.Allgemein.YearForward");
+            // The shell's regions, made once the modules have registered their region behaviours.
+            container.RegisterInstance<Microsoft.Practices.Composite.Regions.IRegionManager>(new RegionManager(container, null, "WindowRegion", "RibbonWindowRegion", "DocumentRegion"));
             return container;
         }
+
+        /// <summary>The document applications of the module catalog: the modules the server's document templates name.</summary>
+        private static readonly string[] DocumentApplications =
+        {
+            "Daltetec.Pelriro.Client.Modules.Bilanz", "Daltetec.Pelriro.Client.Modules.Kontenblatt", "Daltetec.Pelriro.Client.Modules.Umsatzsteuer",
+            "Daltetec.Pelriro.Client.Modules.Freigabe", "Daltetec.Pelriro.Client.Modules.Datenschutz"
+        };
 
         private static void Print(NavigationItemViewModelBase item, int depth)
         {
@@ -153,6 +177,21 @@ namespace ClientShell
                 if (Type.GetType("Mono.Runtime") == null)
                 {
                     base.RegisterProductInfo();
+                    InstallProductInformation();
+                }
+            }
+
+            /// <summary>
+            /// As the host's setup does: the release notes the shell ships (Produktinformation beside the program) go into
+            /// the product-information folder that the OEM resources name.
+            /// </summary>
+            private static void InstallProductInformation()
+            {
+                string folder = ProductInfoViewModel.GetProgramDataFolder(OemResources.ResourceManager.GetString("ProduktinformationPfad"));
+                Directory.CreateDirectory(folder);
+                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Produktinformation")))
+                {
+                    File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
                 }
             }
         }

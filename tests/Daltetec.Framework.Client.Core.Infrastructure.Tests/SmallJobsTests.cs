@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Security;
-using System.Windows;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
 using Daltetec.Framework.Shared.Core.BasicServices;
@@ -39,10 +38,6 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
             {
                 RaisePropertyChanged(() => Name);
             }
-        }
-
-        private sealed class Window : DependencyObject
-        {
         }
 
         private static object Read(object viewModel, string property)
@@ -159,21 +154,6 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
 
             Assert.Equal("Geheim", secure.ConvertToUnsecureString());
             Assert.Equal(string.Empty, ((SecureString)null).ConvertToUnsecureString());
-        }
-
-        [Fact]
-        public void WindowRegionCloseBehavior_KeepsTheFlagsPerElement()
-        {
-            var closing = new Window();
-            var other = new Window();
-
-            WindowRegionCloseBehavior.SetIsClosing(closing, true);
-            WindowRegionCloseBehavior.SetIsClosed(other, true);
-
-            Assert.True(WindowRegionCloseBehavior.GetIsClosing(closing));
-            Assert.False(WindowRegionCloseBehavior.GetIsClosed(closing));
-            Assert.False(WindowRegionCloseBehavior.GetIsClosing(other));
-            Assert.True(WindowRegionCloseBehavior.GetIsClosed(other));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Microsoft.Practices.Unity;
 using Xunit;
@@ -45,6 +46,34 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.Tests
                 original.Initialize(rechner);
                 original.Arguments = "/x";
                 Assert.False(original.CompositeSaveCommand.CanExecute(null));
+            });
+        }
+
+        [Fact]
+        public void Editor_ChooseFileTakesTheProgramPickedInTheShellsFileDialog()
+        {
+            ClientDomain.Run(() =>
+            {
+                var editor = (ExternalApplicationViewModel)Host.Current.Container.Resolve<IViewModel>(AllgemeinViewNames.ExternalApplication);
+                editor.Initialize(Host.Current.Container.Resolve<IExternalApplicationsCmc>().GetAllExternalApplications().Single(p => p.Title == "Meine Tabelle"));
+                IFileSystemBrowserViewModel dialog = null;
+                Host.Current.ViewManager.DialogHandler = (name, vm) =>
+                {
+                    dialog = (IFileSystemBrowserViewModel)vm;
+                    dialog.SelectedItems = new[] { new FileInfo("/opt/tabelle/tabelle2.exe") };
+                    return DialogResult.Ok;
+                };
+                try
+                {
+                    editor.ChooseFileCommand.Execute(null);
+                }
+                finally
+                {
+                    Host.Current.ViewManager.DialogHandler = (name, vm) => DialogResult.Cancel;
+                }
+
+                Assert.Equal(new[] { "*.exe", "*.*" }, dialog.Filters.Select(f => f.Extension));
+                Assert.Equal("/opt/tabelle/tabelle2.exe", editor.Executable);
             });
         }
     }

@@ -33,6 +33,7 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.Tests
             Container.RegisterInstance<IBusyItemManager>(new Shell.BusyItemManager(Container.Resolve<ILocalizedResourceProvider>()));
             Container.RegisterInstance<ILicensingCmc>(new Licensing.LicensingCmc());
             Container.RegisterInstance<IPrincipalCmc>(new Licensing.PrincipalCmc());
+            Container.RegisterType<IViewModel, FileSystemBrowserViewModel>(FileSystemBrowserViewModel.ViewName);
             new MonoAllgemeinModule(Container).Initialize();
         }
 

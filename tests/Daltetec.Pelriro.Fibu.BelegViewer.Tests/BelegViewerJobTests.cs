@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Daltetec.Pelriro.Utils.IO;
+using DevExpress.XtraEditors;
+using DevExpress.XtraPdfViewer;
+using DevExpress.XtraRichEdit;
 using Xunit;
 
 namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
@@ -120,6 +123,34 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
             Assert.Equal(new[] { 2, 3 }, positionen());
             viewer.FirstBeleg();
             Assert.Equal(new[] { 1, 2 }, positionen());
+        }
+
+        [Fact]
+        public void MultiPageMoves_TurnThePagesOfPdfRtfAndTiff()
+        {
+            var viewer = new FibuBelegviewer();
+            viewer.Start(Mueller, Host.Handle.ToInt32(), Mandant, Buchungsdatum);
+            Assert.True(viewer.ZeigeBeleg(new List<string> { Pfad("a_Rechnung.pdf"), Pfad("b_Gutschrift.rtf"), Pfad("e_Lieferschein.tif") }));
+            var anzeige = (ctlWKViewer)ViewerForm(viewer).Controls.Find("ctlWKViewer", true).Single();
+            PdfViewer pdf = Feld<PdfViewer>(anzeige, "pdfViewerViewer");
+            viewer.NextMultiPageBeleg();
+            viewer.NextMultiPageBeleg();
+            Assert.Equal(new[] { 2, 2 }, new[] { pdf.PageCount, pdf.CurrentPageNumber });
+            viewer.FirstMultiPageBeleg();
+            Assert.Equal(1, pdf.CurrentPageNumber);
+
+            viewer.NextBeleg();
+            RichEditControl rtf = Feld<RichEditControl>(anzeige, "richEditControlViewer");
+            viewer.LastMultiPageBeleg();
+            Assert.Equal(rtf.Document.Range.End.ToInt(), rtf.Document.CaretPosition.ToInt());
+
+            viewer.NextBeleg();
+            PictureEdit bild = Feld<PictureEdit>(anzeige, "pictureEditViewer");
+            System.Drawing.Image seite1 = bild.Image;
+            viewer.NextMultiPageBeleg();
+            Assert.NotSame(seite1, bild.Image);
+            viewer.PreviousMultiPageBeleg();
+            Assert.Same(seite1, bild.Image);
         }
 
         [Fact]

@@ -28,20 +28,28 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
         }
 
         [Fact]
-        public void PropertiesOk_LocksTheNewFolder_AndReleasesTheOldOne()
+        public void ZeigeViewerPropertyOk_LocksTheNewFolder_AndReleasesTheOldOne()
         {
             string alterOrdner = Path.Combine(Ordner, "alt");
             Directory.CreateDirectory(alterOrdner);
             File.Copy(Pfad("d_Quittung.png"), Path.Combine(alterOrdner, "q.png"));
             Assert.True(DatabaseQuery.SperreOrdner(Mueller, Mandant, alterOrdner));
-            var properties = new ViewerProperties { Ordner = alterOrdner };
-
-            using (var dialog = new PropertiesForm(properties, Mueller, Mandant, ViewMode.DocumentsFromFolder, Buchungsdatum))
+            new ViewerPropertiesRepository().WriteProperties(Mueller, ViewMode.DocumentsFromFolder, Mandant, new ViewerProperties { Ordner = alterOrdner });
+            var viewer = new FibuBelegviewer();
+            viewer.Start(Mueller, Host.Handle.ToInt32(), Mandant, Buchungsdatum);
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
             {
+                PropertiesForm dialog = Application.OpenForms.OfType<PropertiesForm>().SingleOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                timer.Stop();
                 Feld<TextBox>(dialog, "txtordnerStd").Text = Ordner;
                 Aufruf(dialog, "OkButton_Click", dialog, EventArgs.Empty);
-                Assert.Equal(DialogResult.OK, dialog.DialogResult);
-            }
+            };
+            timer.Start();
+
+            Assert.True(viewer.ZeigeViewerProperty());
+            timer.Dispose();
 
             Assert.Equal(new[] { Mueller }, SperrendeMitarbeiter(Ordner));
             Assert.Equal(new[] { 0 }, SperrendeMitarbeiter(alterOrdner));

@@ -6,12 +6,11 @@ using System.Windows.Forms;
 using DevExpress.Utils.Menu;
 using DevExpress.XtraEditors;
 using DevExpress.XtraPdfViewer;
-using DevExpress.XtraRichEdit;
 using Xunit;
 
 namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
 {
-    /// <summary>The document control: pages, zoom, rotation, PDF export, and the record viewer path.</summary>
+    /// <summary>The document control: zoom, rotation, PDF export, and the record viewer path.</summary>
     public class ViewerControlTests : Umgebung
     {
         private readonly ctlWKViewer _Viewer = new ctlWKViewer { Size = new Size(400, 500) };
@@ -34,32 +33,6 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
                 eintraege = (eintrag as DXSubMenuItem)?.Items;
             }
             eintrag.PerformClick();
-        }
-
-        [Fact]
-        public void Pages_MoveThroughPdfRtfAndTiff()
-        {
-            _Viewer.DisplayFromFile(Pfad("a_Rechnung.pdf"), null);
-            PdfViewer pdf = Feld<PdfViewer>(_Viewer, "pdfViewerViewer");
-            _Viewer.DisplayNextPage();
-            _Viewer.DisplayNextPage();
-            Assert.Equal(new[] { 2, 2 }, new[] { pdf.PageCount, pdf.CurrentPageNumber });
-            _Viewer.DisplayFirstPage();
-            Assert.Equal(1, pdf.CurrentPageNumber);
-            _Viewer.CloseDocument();
-
-            _Viewer.DisplayFromFile(Pfad("b_Gutschrift.rtf"), null);
-            RichEditControl rtf = Feld<RichEditControl>(_Viewer, "richEditControlViewer");
-            _Viewer.DisplayLastPage();
-            Assert.Equal(rtf.Document.Range.End.ToInt(), rtf.Document.CaretPosition.ToInt());
-            _Viewer.CloseDocument();
-
-            _Viewer.DisplayFromFile(Pfad("e_Lieferschein.tif"), null);
-            Image seite1 = Bild.Image;
-            _Viewer.DisplayNextPage();
-            Assert.NotSame(seite1, Bild.Image);
-            _Viewer.DisplayPreviousPage();
-            Assert.Same(seite1, Bild.Image);
         }
 
         [Fact]

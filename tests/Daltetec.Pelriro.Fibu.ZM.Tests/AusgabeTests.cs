@@ -128,22 +128,48 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
                 AccountingMachine.Requested += mitschreiben;
                 try
                 {
-                    u.Befehl("BuNeuV");
+                    u.Befehl("BuNeuE");
                     u.Liste.ActiveRow = u.Zeilen.Single(z => (string)z.Cells["Beleg"].Value == "AR-1002");
                     u.Befehl("BuKorr");
-                    // a view change disposes the machine; the next booking opens a new one (slip 5)
+                    // a view change disposes the machine; the same booking again needs a new one (slip 5)
                     u.Befehl("NurUStIdNr");
                     u.Befehl("Einzelansicht");
-                    u.Befehl("BuNeuE");
+                    u.Liste.ActiveRow = u.Zeilen.Single(z => (string)z.Cells["Beleg"].Value == "AR-1002");
+                    u.Befehl("BuKorr");
                 }
                 finally
                 {
                     AccountingMachine.Requested -= mitschreiben;
                 }
 
-                Assert.Equal(new[] { "Neue Buchung", "Korrektur", "Neue Buchung" }, anfragen.Select(a => a.Action));
-                Assert.Equal(2, anfragen[1].BookingId);
-                Assert.Equal(AccountingStates.StateFinished, anfragen[2].Info.AccountingState);
+                Assert.Equal(new[] { "Neue Buchung", "Korrektur", "Korrektur" }, anfragen.Select(a => a.Action));
+                Assert.Equal(AccountingStates.StateFinished, anfragen[0].Info.AccountingState);
+                Assert.Equal(new[] { 2, 2 }, anfragen.Skip(1).Select(a => a.BookingId));
+            }
+        }
+
+        [Fact]
+        public void Buchung_loeschen_fragt_nach_und_loescht_ohne_Buchungsmaske()
+        {
+            using (var u = new ZMUmgebung())
+            {
+                var anfragen = new System.Collections.Generic.List<AccountingRequestEventArgs>();
+                EventHandler<AccountingRequestEventArgs> mitschreiben = (s, e) => anfragen.Add(e);
+                u.Beantworte(f => ZMUmgebung.Text(f).Contains("gelöscht werden?"), f => f.DialogResult = DialogResult.Yes);
+                AccountingMachine.Requested += mitschreiben;
+                try
+                {
+                    u.Liste.ActiveRow = u.Zeilen.Single(z => (string)z.Cells["Beleg"].Value == "AR-1002");
+                    u.Befehl("BuLoe");
+                }
+                finally
+                {
+                    AccountingMachine.Requested -= mitschreiben;
+                }
+
+                AccountingRequestEventArgs loeschen = anfragen.Single();
+                Assert.Equal(new object[] { "Löschen", 2, 1 }, new object[] { loeschen.Action, loeschen.BookingId, loeschen.Info.StartWithoutForm });
+                Assert.Contains(u.Gesehen, g => g.Contains("Soll die markierte Buchung gelöscht werden?"));
             }
         }
 

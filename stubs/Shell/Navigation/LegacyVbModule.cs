@@ -1,6 +1,7 @@
 // Stand-in for the legacy VB business-application module of the host (Daltetec.Pelriro.Shared.Core.ServiceInterface.LegacyVB):
-// the module registers its initializer under its name; the initializer turns dropped files into correspondence entries
-// (template key 1 of application 2005, one document per file with the file as its settings) and records the rest.
+// the module registers its initializer and its document application (see DocumentApplication.cs) under its name; the
+// initializer turns dropped files into correspondence entries (template key 1 of application 2005, one document per
+// file with the file as its settings) and records the rest.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +27,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
         public void Initialize()
         {
             _Container.RegisterType<IBusinessApplicationInitializer, LegacyBusinessApplicationInitializer>(ModuleName, new ContainerControlledLifetimeManager());
+            _Container.RegisterType<IViewModel, LegacyDocumentApplicationViewModel>(ModuleName);
         }
     }
 

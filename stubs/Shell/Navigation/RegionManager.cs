@@ -1,9 +1,17 @@
 // Stand-in for the shell's Prism region manager: named regions holding views. A window's region manager owns the
 // regions registered in it and finds the application's regions (WindowRegion, RibbonWindowRegion, DocumentRegion)
-// through the manager it was created under.
+// through the manager it was created under. As the shell does when it makes a region, the region behaviour that a
+// module registered under the region's name (IRegionBehavior) is attached to it, hosted by a control that carries
+// the shell's service locator.
+using System;
 using System.Collections.Generic;
-using System.Linq;
+using System.ComponentModel;
+using System.Windows;
+using Microsoft.Practices.Composite.Presentation.Regions.Behaviors;
 using Microsoft.Practices.Composite.Regions;
+using Microsoft.Practices.ServiceLocation;
+using Microsoft.Practices.Unity;
+using Daltetec.Framework.Client.Core.Infrastructure;
 
 namespace Daltetec.Pelriro.Client.Core.Infrastructure
 {
@@ -12,13 +20,33 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
         private readonly IRegionManager _Parent;
         private readonly Dictionary<string, IRegion> _Regions = new Dictionary<string, IRegion>();
 
-        public RegionManager(IRegionManager parent, params string[] regionNames)
+        /// <param name="container">The container whose region behaviours are attached to the regions (null: none).</param>
+        public RegionManager(IUnityContainer container, IRegionManager parent, params string[] regionNames)
         {
             _Parent = parent;
             foreach (string regionName in regionNames)
             {
-                _Regions[regionName] = new Region { RegionManager = this };
+                var region = new Region { RegionManager = this };
+                _Regions[regionName] = region;
+                if (container != null && container.IsRegistered<IRegionBehavior>(regionName))
+                {
+                    AttachBehavior(container, container.Resolve<IRegionBehavior>(regionName), region);
+                }
             }
+        }
+
+        private static void AttachBehavior(IUnityContainer container, IRegionBehavior behavior, IRegion region)
+        {
+            behavior.Region = region;
+            var hostAware = behavior as IHostAwareRegionBehavior;
+            if (hostAware != null)
+            {
+                var host = new DependencyObject();
+                host.SetValue(WindowRegionBehaviorBase.ServiceLocatorProperty, container.Resolve<IServiceLocator>());
+                hostAware.HostControl = host;
+            }
+
+            behavior.Attach();
         }
 
         public IRegionCollection Regions
@@ -50,7 +78,8 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             return _Regions.ContainsKey(regionName) || (_Parent != null && _Parent.Regions.ContainsRegionWithName(regionName));
         }
 
-        private sealed class Region : IRegion
+        /// <summary>A region: its views, the active one, and Added when a view comes in.</summary>
+        private sealed class Region : IDaltetecRegion
         {
             private readonly List<object> _Views = new List<object>();
             private readonly List<object> _ActiveViews = new List<object>();
@@ -72,10 +101,72 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
                 if (!_Views.Contains(view))
                 {
                     _Views.Add(view);
+                    Added?.Invoke(this, new ViewsCollectionChangedEventArgs(view));
                 }
 
                 _ActiveViews.Clear();
                 _ActiveViews.Add(view);
+            }
+
+            public event EventHandler<ViewsCollectionChangedEventArgs> Added;
+
+            public event EventHandler RegionDetached;
+
+            public bool IsAttached { get; private set; }
+
+            public void Attach()
+            {
+                IsAttached = true;
+                RegionAttached?.Invoke(this, EventArgs.Empty);
+            }
+
+            public void Detach()
+            {
+                IsAttached = false;
+                RegionDetached?.Invoke(this, EventArgs.Empty);
+            }
+
+            // The rest of the region's surface: nothing in the parts raises or calls it here.
+#pragma warning disable 67
+            public event EventHandler RegionAttached;
+            public event PropertyChangedEventHandler PropertyChanged;
+            public event EventHandler<ViewsCollectionChangingEventArgs> Adding, Removing, Activating, Deactivating, Showing, Hiding;
+            public event EventHandler<ViewsCollectionChangedEventArgs> Removed, Activated, Deactivated, Shown, Hidden;
+#pragma warning restore 67
+
+            public ViewDisplayState GetDisplayState(object view)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void Hide(object view)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void Show(object view)
+            {
+                throw new NotSupportedException();
+            }
+
+            public IView GetView(Tuple<string, string, Guid, bool> viewKey)
+            {
+                throw new NotSupportedException();
+            }
+
+            public Tuple<string, string, Guid, bool> GetViewKey(IView view)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void Register(IView view, Tuple<string, string, Guid, bool> viewKey)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void UnRegister(IView view)
+            {
+                throw new NotSupportedException();
             }
         }
     }

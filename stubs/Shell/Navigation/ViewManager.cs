@@ -1,6 +1,7 @@
-// Stand-in for the WPF shell's view manager (the concrete ViewManager of the Pelriro shell). It has no windows: each view gets a child container of the application container with its own
-// IServiceLocator and SetupTeardownManager, its view model is resolved there as IViewModel named by the module,
-// set up (a dummy view, which only lends its view model, is not), and torn down on close. Dialogs and message boxes are answered by DialogHandler / MessageBoxHandler
+// Stand-in for the WPF shell's view manager (the concrete ViewManager of the Pelriro shell). Each view gets a child container of the application container with its own
+// IServiceLocator and SetupTeardownManager, its view model is resolved there as IViewModel named by the module (whose
+// module is loaded first, as the shell's module catalog does), set up (a dummy view, which only lends its view model,
+// is not), shown in its region, and torn down on close. Dialogs and message boxes are answered by DialogHandler / MessageBoxHandler
 // (the host's user); an answer of Ok or Yes runs the dialog's save command as the OK button does. Where PresentationFramework
 // is missing (Mono), views are null and only their view models are made, set up and torn down.
 using System;
@@ -9,6 +10,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using System.Windows;
+using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
@@ -103,7 +106,8 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
                     ShowView(record.View);
                     if (parameterizeAction == null || parameterizeAction(record.View, record.ViewModel))
                     {
-                        Setup(record.ViewModel, (HostView)record.View);
+                        Setup(record.ViewModel, record.View);
+                        AddToRegion(record.Container, regionName, record.View);
                     }
                 }
 
@@ -117,8 +121,13 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             }
 
             IUnityContainer child = dummy != null ? dummy.Container : CreateChildContainer();
+            if (dummy == null || dummy.ModuleName != moduleName)
+            {
+                LoadModule(moduleName);
+            }
+
             var viewModel = dummy != null && dummy.ModuleName == moduleName ? dummy.ViewModel : child.Resolve<IViewModel>(moduleName);
-            HostView view = NewView(regionName, moduleName, viewId, child, viewModel, state == ViewState.Normal);
+            IView view = NewView(regionName, moduleName, viewId, child, viewModel, state == ViewState.Normal);
             if (parameterizeAction != null && !parameterizeAction(view, viewModel))
             {
                 return view;
@@ -132,12 +141,38 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             if (state == ViewState.Normal)
             {
                 Setup(viewModel, view);
+                AddToRegion(child, regionName, view);
             }
 
             return view;
         }
 
-        private static void Setup(IViewModel viewModel, HostView view)
+        /// <summary>Lädt das Modul des Namens, wenn der Katalog es kennt (Ansichten nach Schlüssel sind keine Module).</summary>
+        private void LoadModule(string moduleName)
+        {
+            if (_Container.IsRegistered<IModuleManager>())
+            {
+                try
+                {
+                    _Container.Resolve<IModuleManager>().LoadModule(moduleName);
+                }
+                catch (ModuleNotFoundException)
+                {
+                }
+            }
+        }
+
+        /// <summary>Zeigt die Ansicht in ihrer Region (deren Regionsverhalten öffnet z.B. ihr Fenster).</summary>
+        private static void AddToRegion(IUnityContainer container, string regionName, IView view)
+        {
+            var regionManager = container.Resolve<IRegionManager>();
+            if (view != null && regionManager.Regions.ContainsRegionWithName(regionName))
+            {
+                regionManager.Regions[regionName].Activate(view);
+            }
+        }
+
+        private static void Setup(IViewModel viewModel, IView view)
         {
             var setup = viewModel as ISetupTeardown;
             if (setup != null)
@@ -145,23 +180,34 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
                 setup.SetupAsync().ContinueWith(t =>
                 {
                     viewModel.IsSetupDone = true;
-                    view?.RaiseSetupDone();
+                    view?.Attach();
                 }, TaskContinuationOptions.OnlyOnRanToCompletion);
             }
         }
 
-        private static readonly bool HasWpf = Type.GetType("System.Windows.Window, PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null;
+        internal static readonly bool HasWpf = Type.GetType("System.Windows.Window, PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null;
 
-        /// <summary>Die Ansicht, oder null ohne PresentationFramework (HostView lässt sich dort nicht anlegen).</summary>
-        private static HostView NewView(string regionName, string moduleName, Guid viewId, IUnityContainer container, IViewModel viewModel, bool isVisible)
+        /// <summary>
+        /// Die Ansicht, oder null ohne PresentationFramework (Mono: eine WPF-Ansicht lässt sich dort nicht anlegen, und
+        /// was HostView nennt, steht darum in eigenen Methoden, die nur mit einer Ansicht laufen).
+        /// </summary>
+        private static IView NewView(string regionName, string moduleName, Guid viewId, IUnityContainer container, IViewModel viewModel, bool isVisible)
         {
             return HasWpf ? CreateHostView(regionName, moduleName, viewId, container, viewModel, isVisible) : null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static HostView CreateHostView(string regionName, string moduleName, Guid viewId, IUnityContainer container, IViewModel viewModel, bool isVisible)
+        private static IView CreateHostView(string regionName, string moduleName, Guid viewId, IUnityContainer container, IViewModel viewModel, bool isVisible)
         {
-            return new HostView(regionName, moduleName, viewId, container) { ViewModel = viewModel, IsVisible = isVisible };
+            var view = new HostView(regionName, moduleName, viewId, container) { ViewModel = viewModel };
+            SetVisible(view, isVisible);
+            return view;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void SetVisible(IView view, bool isVisible)
+        {
+            ((UIElement)view).Visibility = isVisible ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private IUnityContainer CreateChildContainer()
@@ -169,7 +215,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             IUnityContainer child = _Container.CreateChildContainer();
             child.RegisterInstance<IServiceLocator>(new UnityServiceLocator(child), new ExternallyControlledLifetimeManager());
             child.RegisterInstance(new SetupTeardownManager());
-            child.RegisterInstance<IRegionManager>(new RegionManager(_Container.IsRegistered<IRegionManager>() ? _Container.Resolve<IRegionManager>() : null));
+            child.RegisterInstance<IRegionManager>(new RegionManager(null, _Container.IsRegistered<IRegionManager>() ? _Container.Resolve<IRegionManager>() : null));
             return child;
         }
 
@@ -189,7 +235,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             }
         }
 
-        /// <summary>Eine offene Ansicht; HostView selbst lädt nur, wer Ansichten öffnet (Mono fehlt PresentationFramework).</summary>
+        /// <summary>Eine offene Ansicht.</summary>
         private sealed class ViewRecord
         {
             public string RegionName;
@@ -226,7 +272,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
         {
             if (view != null)
             {
-                ((HostView)view).IsVisible = true;
+                SetVisible(view, true);
             }
         }
 
@@ -234,7 +280,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
         {
             if (view != null)
             {
-                ((HostView)view).IsVisible = false;
+                SetVisible(view, false);
             }
         }
 
@@ -287,7 +333,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
                 record.ViewModel.IsTeardownDone = true;
             }
 
-            ((HostView)record.View)?.RaiseTeardownDone();
+            record.View?.Detach();
             if (_Views.Any(r => r.Container == record.Container))
             {
                 return;
@@ -351,7 +397,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
         {
             IUnityContainer container = DialogContainer ?? _Container;
             var viewModel = container.Resolve<IViewModel>(moduleName);
-            HostView view = NewView(null, moduleName, Guid.Empty, container, viewModel, true);
+            IView view = NewView(null, moduleName, Guid.Empty, container, viewModel, true);
             if (parameterizeAction != null && !parameterizeAction(view, viewModel))
             {
                 return DialogResult.Cancel;
