@@ -1,16 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.IO;
 using System.Linq;
-using System.Security;
-using System.ServiceModel;
 using System.Threading;
 using System.Windows.Threading;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
 using AppServer;
-using AppServer.Navigation;
 using Daltetec.Framework.Client.Core.Infrastructure;
 using Daltetec.Framework.Client.Core.Infrastructure.ClientModelCachesInterfaces;
 using Daltetec.Framework.Client.Modules.Navigation;
@@ -25,18 +20,20 @@ using Daltetec.Pelriro.Client.Core.Infrastructure;
 namespace Daltetec.Pelriro.Client.Modules.Navigation.Tests
 {
     /// <summary>
-    /// What the shell does for the navigation module: the application container with the shell's services, the
-    /// server's services in process (the channel factory calls them directly), and the module initialized.
+    /// What the shell does for the navigation module (inside the client domain): the application server stand-in on this
+    /// machine with its seed data, the application container with the shell's services and the WCF channels, and the
+    /// module initialized.
     /// </summary>
-    internal sealed class Host
+    internal sealed class Host : IDisposable
     {
         public Host()
         {
+            Server = new AppServerHost(AppServerHost.ConfiguredAddress());
+            Server.Open();
             Container = new UnityContainer();
             Container.RegisterInstance<IServiceLocator>(new UnityServiceLocator(Container));
             Container.RegisterInstance(Dispatcher.CurrentDispatcher);
-            Data = new SeedData(Path.Combine(Path.GetDirectoryName(typeof(Host).Assembly.Location), "Data", "AppServerData.xml"));
-            Container.RegisterInstance<IChannelFactoryWrapper>(new InProcessChannels(new PelriroService(Data), new NavigationService(Data), new SettingService(Data), new AccessControlService(Data)));
+            Container.RegisterType<IChannelFactoryWrapper, ChannelFactoryWrapper>(new ContainerControlledLifetimeManager());
             Container.RegisterInstance<INavigationContextProvider>(new NoNavigationContext());
             Container.RegisterInstance<ILocalizedResourceProvider>(new LocalizedResourceProvider());
             ViewManager = new ViewManager(Container);
@@ -55,9 +52,9 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.Tests
             new NavigationModule(Container).Initialize();
         }
 
-        public IUnityContainer Container { get; private set; }
+        public AppServerHost Server { get; private set; }
 
-        public SeedData Data { get; private set; }
+        public IUnityContainer Container { get; private set; }
 
         public ViewManager ViewManager { get; private set; }
 
@@ -89,67 +86,16 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation.Tests
             return (T)node;
         }
 
+        public void Dispose()
+        {
+            Server.Dispose();
+        }
+
         private sealed class NoNavigationContext : INavigationContextProvider
         {
             public INavigationContext Context
             {
                 get { return null; }
-            }
-        }
-
-        /// <summary>The server's service objects called in process instead of over WCF.</summary>
-        private sealed class InProcessChannels : IChannelFactoryWrapper
-        {
-            private readonly object[] _Services;
-
-            public InProcessChannels(params object[] services)
-            {
-                _Services = services;
-            }
-
-            public System.ServiceModel.MessageCredentialType MessageCredentialType
-            {
-                get { return MessageCredentialType.None; }
-            }
-
-            public string UserName
-            {
-                get { return "test"; }
-            }
-
-            public SecureString Password
-            {
-                get { return null; }
-            }
-
-            public Uri ServerAdress
-            {
-                get { return null; }
-            }
-
-            public ICertificateValidator CertificateValidator
-            {
-                get { return null; }
-            }
-
-            public IChannelWrapper<TChannel> CreateChannel<TChannel>(INavigationContext navigationContext, bool isTransaction = false) where TChannel : class
-            {
-                throw new NotSupportedException();
-            }
-
-            public IChannelWrapper<TChannel> CreateDuplexChannel<TChannel>(InstanceContext callbackInstance, INavigationContext navigationContext) where TChannel : class
-            {
-                throw new NotSupportedException();
-            }
-
-            public void ExecuteAction<TChannel>(Action<TChannel> action, INavigationContext navigationContext) where TChannel : class
-            {
-                action(_Services.OfType<TChannel>().Single());
-            }
-
-            public TResult ExecuteFunc<TChannel, TResult>(Func<TChannel, TResult> func, INavigationContext navigationContext) where TChannel : class
-            {
-                return func(_Services.OfType<TChannel>().Single());
             }
         }
     }
