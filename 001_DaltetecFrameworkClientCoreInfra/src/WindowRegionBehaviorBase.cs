@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Windows;
 using Microsoft.Practices.ServiceLocation;
@@ -42,7 +41,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         private void ShowInWindow(object view)
         {
             var element = view as DependencyObject;
-            IServiceLocator serviceLocator = element == null ? null : (IServiceLocator)element.GetValue(ServiceLocatorProperty);
+            IServiceLocator serviceLocator = element == null ? null : element.GetServiceLocator();
             if (serviceLocator != null)
             {
                 IWindow window = CreateWindow(serviceLocator);

@@ -110,29 +110,29 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
 
             public event EventHandler<ViewsCollectionChangedEventArgs> Added;
 
-            public event EventHandler RegionDetached;
-
-            public bool IsAttached { get; private set; }
-
-            public void Attach()
-            {
-                IsAttached = true;
-                RegionAttached?.Invoke(this, EventArgs.Empty);
-            }
-
-            public void Detach()
-            {
-                IsAttached = false;
-                RegionDetached?.Invoke(this, EventArgs.Empty);
-            }
-
-            // The rest of the region's surface: nothing in the parts raises or calls it here.
+            // The rest of the region's surface: nothing in the parts raises or calls it here (the shell never detaches
+            // a region).
 #pragma warning disable 67
-            public event EventHandler RegionAttached;
+            public event EventHandler RegionAttached, RegionDetached;
             public event PropertyChangedEventHandler PropertyChanged;
             public event EventHandler<ViewsCollectionChangingEventArgs> Adding, Removing, Activating, Deactivating, Showing, Hiding;
             public event EventHandler<ViewsCollectionChangedEventArgs> Removed, Activated, Deactivated, Shown, Hidden;
 #pragma warning restore 67
+
+            public bool IsAttached
+            {
+                get { throw new NotSupportedException(); }
+            }
+
+            public void Attach()
+            {
+                throw new NotSupportedException();
+            }
+
+            public void Detach()
+            {
+                throw new NotSupportedException();
+            }
 
             public ViewDisplayState GetDisplayState(object view)
             {
