@@ -180,9 +180,19 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
                 setup.SetupAsync().ContinueWith(t =>
                 {
                     viewModel.IsSetupDone = true;
-                    view?.Attach();
+                    if (view != null)
+                    {
+                        OnViewThread(view, view.Attach);
+                    }
                 }, TaskContinuationOptions.OnlyOnRanToCompletion);
             }
+        }
+
+        /// <summary>Führt die Aktion im Thread aus, der die Ansicht angelegt hat (ihr Dispatcher), ohne darauf zu warten.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void OnViewThread(IView view, Action action)
+        {
+            ((UIElement)view).Dispatcher.BeginInvoke(action);
         }
 
         internal static readonly bool HasWpf = Type.GetType("System.Windows.Window, PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null;
@@ -305,7 +315,8 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
 
         /// <summary>
         /// Baut das ViewModel ab, meldet TeardownDone und gibt den Unterkontainer frei; dessen SetupTeardownManager meldet
-        /// Disposed. Eine Dummy-Ansicht teilt den Unterkontainer mit der Ansicht ihrer Id und gibt ihn nicht frei.
+        /// Disposed; mit einer Ansicht geschieht das nach dem Abbau in deren Thread, ohne dass CloseView darauf wartet.
+        /// Eine Dummy-Ansicht teilt den Unterkontainer mit der Ansicht ihrer Id und gibt ihn nicht frei.
         /// </summary>
         public void CloseView(IView view, CancelableCommandParameter parameter)
         {
@@ -323,11 +334,22 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             }
 
             var teardown = record.ViewModel as ISetupTeardown;
-            if (teardown != null)
+            Task teardownDone = teardown != null ? teardown.TeardownAsync() : Task.FromResult(true);
+            if (record.View == null)
             {
-                teardown.TeardownAsync().Wait();
+                teardownDone.Wait();
+                Closed(record);
             }
+            else
+            {
+                // Der Abbau kann den Thread der Ansicht brauchen (InvokeOnUi): er wird nicht blockiert, der Schluss
+                // läuft danach dort.
+                teardownDone.ContinueWith(t => OnViewThread(record.View, () => Closed(record)));
+            }
+        }
 
+        private void Closed(ViewRecord record)
+        {
             if (record.ViewModel != null)
             {
                 record.ViewModel.IsTeardownDone = true;

@@ -5,7 +5,7 @@ using Daltetec.Framework.Shared.Core.SharedFunctions;
 namespace Daltetec.Framework.Client.Core.Infrastructure
 {
     /// <summary>
-    /// IWindow über ein WPF-Fenster.
+    /// IWindow über ein WPF-Fenster; seine Ereignisse haben das IWindow als Sender.
     /// </summary>
     public class WindowWrapper : IWindow
     {
@@ -14,19 +14,13 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
         public WindowWrapper(Window window)
         {
             _Window = window;
+            _Window.SourceInitialized += (s, e) => SourceInitialized?.Invoke(this, e);
+            _Window.ContentRendered += (s, e) => ContentRendered?.Invoke(this, e);
         }
 
-        public event EventHandler SourceInitialized
-        {
-            add { _Window.SourceInitialized += value; }
-            remove { _Window.SourceInitialized -= value; }
-        }
+        public event EventHandler SourceInitialized;
 
-        public event EventHandler ContentRendered
-        {
-            add { _Window.ContentRendered += value; }
-            remove { _Window.ContentRendered -= value; }
-        }
+        public event EventHandler ContentRendered;
 
         public object Content
         {
