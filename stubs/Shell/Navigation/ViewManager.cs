@@ -23,6 +23,7 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
     {
         private readonly IUnityContainer _Container;
         private readonly List<ViewRecord> _Views = new List<ViewRecord>();
+        private readonly List<ViewRecord> _Closing = new List<ViewRecord>();
 
         public ViewManager(IUnityContainer container)
         {
@@ -316,7 +317,8 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
         /// <summary>
         /// Baut das ViewModel ab, meldet TeardownDone und gibt den Unterkontainer frei; dessen SetupTeardownManager meldet
         /// Disposed; mit einer Ansicht geschieht das nach dem Abbau in deren Thread, ohne dass CloseView darauf wartet.
-        /// Eine Dummy-Ansicht teilt den Unterkontainer mit der Ansicht ihrer Id und gibt ihn nicht frei.
+        /// Eine Dummy-Ansicht teilt den Unterkontainer mit der Ansicht ihrer Id: ihn gibt frei, wessen Schließen zuletzt
+        /// fertig wird.
         /// </summary>
         public void CloseView(IView view, CancelableCommandParameter parameter)
         {
@@ -331,6 +333,8 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
                 {
                     return;
                 }
+
+                _Closing.Add(record);
             }
 
             var teardown = record.ViewModel as ISetupTeardown;
@@ -356,9 +360,13 @@ namespace Daltetec.Pelriro.Client.Core.Infrastructure
             }
 
             record.View?.Detach();
-            if (_Views.Any(r => r.Container == record.Container))
+            lock (_Views)
             {
-                return;
+                _Closing.Remove(record);
+                if (_Views.Concat(_Closing).Any(r => r.Container == record.Container))
+                {
+                    return;
+                }
             }
 
             record.Container.Resolve<SetupTeardownManager>().RaiseDisposed();
