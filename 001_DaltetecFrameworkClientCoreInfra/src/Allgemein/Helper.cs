@@ -38,12 +38,15 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Allgemein
         [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
         private static extern int SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong); 
 
+        [DllImport("user32.dll", EntryPoint = "SetWindowLongPtr")]
+        private static extern IntPtr SetWindowLongPtr64(IntPtr hWnd, int nIndex, IntPtr dwNewLong);
+
         [DllImport("User32.dll", EntryPoint = "CallWindowProc")]
         private static extern IntPtr CallWindowProc(IntPtr lpPrevWndFunc, IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
 
         private static uint mlDesktopNotifyMessage;
         private static IntPtr mhWndDesktopNotifyMessageWindow;
-        private static int mhOldProcDesktopNotifyMessageWindow;
+        private static IntPtr mhOldProcDesktopNotifyMessageWindow;
 
         private static uint mlAocLoginStatusMessage;
 
@@ -102,10 +105,10 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Allgemein
                 mhWndDesktopNotifyMessageWindow = CreateWindowEx(0, "STATIC", "DORRINEX_Akte_DesktopNotify_Window", 0, 0, 0, 0, 0,
                                                                  IntPtr.Zero, IntPtr.Zero, containerHandle, IntPtr.Zero);
 
-                int iFuncPtrNew = Marshal.GetFunctionPointerForDelegate(_windowDeleg).ToInt32();
+                IntPtr iFuncPtrNew = Marshal.GetFunctionPointerForDelegate(_windowDeleg);
 
-                mhOldProcDesktopNotifyMessageWindow = SetWindowLong(mhWndDesktopNotifyMessageWindow, GWL_WNDPROC, iFuncPtrNew);
-                if (mhOldProcDesktopNotifyMessageWindow == 0) //Fehler?
+                mhOldProcDesktopNotifyMessageWindow = SetWindowProc(mhWndDesktopNotifyMessageWindow, iFuncPtrNew);
+                if (mhOldProcDesktopNotifyMessageWindow == IntPtr.Zero) //Fehler?
                 {
                     MessageBox.Show("Failed to SetWindowLong");
                 }
@@ -131,7 +134,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Allgemein
                 }
                 else
                 {
-                    return CallWindowProc((IntPtr)mhOldProcDesktopNotifyMessageWindow, hWnd, lMsg, wParam, lParam);
+                    return CallWindowProc(mhOldProcDesktopNotifyMessageWindow, hWnd, lMsg, wParam, lParam);
                 }
 
                 return (IntPtr)1;
@@ -145,17 +148,26 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Allgemein
 
         public static void CloseRefreshDesktopNote()
         {
-            if (mhOldProcDesktopNotifyMessageWindow != 0)
+            if (mhOldProcDesktopNotifyMessageWindow != IntPtr.Zero)
             {
-                SetWindowLong(mhWndDesktopNotifyMessageWindow, GWL_WNDPROC, mhOldProcDesktopNotifyMessageWindow);
+                SetWindowProc(mhWndDesktopNotifyMessageWindow, mhOldProcDesktopNotifyMessageWindow);
                 DestroyWindow(mhWndDesktopNotifyMessageWindow);
                 mhWndDesktopNotifyMessageWindow = IntPtr.Zero;
-                mhOldProcDesktopNotifyMessageWindow = 0;
+                mhOldProcDesktopNotifyMessageWindow = IntPtr.Zero;
                 mlDesktopNotifyMessage = 0;
                 mlAocLoginStatusMessage = 0;
             }
         }
 
+
+        private static IntPtr SetWindowProc(IntPtr hWnd, IntPtr newProc)
+        {
+            if (IntPtr.Size == 8)
+            {
+                return SetWindowLongPtr64(hWnd, GWL_WNDPROC, newProc);
+            }
+            return new IntPtr(SetWindowLong(hWnd, GWL_WNDPROC, newProc.ToInt32()));
+        }
 
         private static void SetAocStatus(int lStatus)
         {
