@@ -336,6 +336,10 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
 				// The signal is reset only once the queue is empty, so the consumer keeps calling
 				// Dequeue while entries remain.
 				_DataAdded.Reset();
+				if (!_UIWorker.IsEmpty)
+				{
+					_DataAdded.Set();
+				}
 			}
 		}
 
@@ -395,6 +399,12 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
 					_Quit.Set();
 					// Blocks the caller until the consumer has drained the queue through the
 					// dispatcher.
+					if (_Dispatcher.CheckAccess())
+					{
+						var frame = new DispatcherFrame();
+						_ConsumerTask.ContinueWith(t => frame.Continue = false);
+						Dispatcher.PushFrame(frame);
+					}
 					_ConsumerTask.Wait();
 					_ConsumerTask = null;
 					_Dispatcher = null;
