@@ -181,7 +181,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
          _TotalCount = task.TotalItems;
 
          var state = (StreamedState)userState;
-         List<TViewModel> viewModels = pocos.AsParallel().Select(x => CreateViewModel(task.Token, x)).ToList();
+         List<TViewModel> viewModels = pocos.AsParallel().AsOrdered().Select(x => CreateViewModel(task.Token, x)).ToList();
 
          //Items ist BulkObservableCollection (BackgroundDispatcherService-Task ist somit notwendig)
          Items.AddRange(viewModels);
@@ -290,7 +290,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
       /// <returns>Tuple&lt;BasisCount, ExtentedCount&gt;</returns>
       protected override Tuple<int, int> GetPrintItemsCount(ReportTemplateType reportTemplateType)
       {
-         return Tuple.Create(FilteredItems.Count, Items.Count);
+         return Tuple.Create(FilteredItems.WhenNotNull(i => i.Count, 0), Items.WhenNotNull(i => i.Count, 0));
       }
 
       protected override void Teardown()
