@@ -581,7 +581,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
                 return comp.CurrentCompany.PersonId;
             }
             var company = ServiceLocator.ExecuteChannelFunc<IPelriroService, CompanyPoco>(s => s.GetCompany(companyNumber, companyType));
-            return company.PersonId;
+            return company != null ? company.PersonId : Guid.Empty;
         }
 
         /// <summary>
