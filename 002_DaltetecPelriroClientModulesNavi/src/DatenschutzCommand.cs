@@ -100,6 +100,10 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
                 
                 //Immer in dem ersten gewählten Projekt eine Datenschutzmappe öffnen
                 DocumentPoco docPoco = allDocsNoFolders.FirstOrDefault(d => d.FolderStructureType == FolderStructureType.Project || d.FolderStructureType == FolderStructureType.Database) as DocumentPoco;
+                if (docPoco == null)
+                {
+                    return;
+                }
                 // Module name is fetched from the navigation service for application 1000027
                 // before building the template.
                 string moduleName = string.Empty;
@@ -122,8 +126,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
                 doctemplate.Id = Guid.Empty;
 
                 // The dashboard document is attached to the first matching project's folder
-                // structure but kept out of the tree; docPoco is null when no project or database
-                // document matched.
+                // structure but kept out of the tree.
                 var _NewDocumentPoco = new DocumentPoco
                     {
                         IdDocumentInfo = System.Guid.NewGuid(),
