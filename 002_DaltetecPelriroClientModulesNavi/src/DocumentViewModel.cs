@@ -72,7 +72,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
                         var clientNavigationCmc = ServiceLocator.GetInstance<INavigationCmc>();
                         // Legacy applications take a print mode parameter and are asked CanExecute
                         // first; other applications are called directly without that check.
-                        var legacyVm = clientNavigationCmc.FindStartedBusinessApplication(d => d.Equals(DocumentPoco)) as ILegacyBusinessApplicationViewModel;
+                        var legacyVm = clientNavigationCmc.FindStartedBusinessApplication(d => DocumentPoco.IsCurrentOrLinkedDocument(d)) as ILegacyBusinessApplicationViewModel;
                         if (legacyVm != null)
                         {
                             if (legacyVm.PrintDocumentCommand.CanExecute(PrintMode.Print))
@@ -82,18 +82,16 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
                         }
                         else
                         {
-                            // Reached only when the started application is not legacy; the result
-                            // is used without a null check, so this relies on the started
-                            // application being a BusinessApplicationViewModelBase.
-                            var vm = clientNavigationCmc.FindStartedBusinessApplication(d => d.Equals(DocumentPoco)) as BusinessApplicationViewModelBase;
-                            vm.PrintCommand.Execute(null);
+                            // Reached only when the started application is not legacy.
+                            var vm = clientNavigationCmc.FindStartedBusinessApplication(d => DocumentPoco.IsCurrentOrLinkedDocument(d)) as BusinessApplicationViewModelBase;
+                            vm?.PrintCommand.Execute(null);
                         }
                     }, _ => _IsStarted));
 
         public ICommand PrintPreviewCommand => _PrintPreviewCommand ?? (_PrintPreviewCommand = new DelegateCommand<object>(_ =>
         {
             var clientNavigationCmc = ServiceLocator.GetInstance<INavigationCmc>();
-            var legacyVm = clientNavigationCmc.FindStartedBusinessApplication(d => d.Equals(DocumentPoco)) as ILegacyBusinessApplicationViewModel;
+            var legacyVm = clientNavigationCmc.FindStartedBusinessApplication(d => DocumentPoco.IsCurrentOrLinkedDocument(d)) as ILegacyBusinessApplicationViewModel;
             if (legacyVm != null)
             {
                 if (legacyVm.PrintDocumentCommand.CanExecute(PrintMode.PrintPreview))
@@ -103,8 +101,8 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
             }
             else
             {
-                var vm = clientNavigationCmc.FindStartedBusinessApplication(d => d.Equals(DocumentPoco)) as BusinessApplicationViewModelBase;
-                vm.PrintPreviewCommand.Execute(null);
+                var vm = clientNavigationCmc.FindStartedBusinessApplication(d => DocumentPoco.IsCurrentOrLinkedDocument(d)) as BusinessApplicationViewModelBase;
+                vm?.PrintPreviewCommand.Execute(null);
             }
         },
             _ => _IsStarted));
@@ -122,11 +120,9 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
         public ICommand CloseDocumentCommand => _CloseDocumentCommand ?? (_CloseDocumentCommand = new DelegateCommand<object>(_ =>
                                                {
                                                    var cmc = ServiceLocator.GetInstance<INavigationCmc>();
-                                                   // The search uses plain equality with this document,
-                                                   // unlike the start detection in
-                                                   // InizializeDocumentProperties, which also accepts
-                                                   // linked documents.
-                                                   var vm = cmc.FindStartedBusinessApplication(d => d.Equals(DocumentPoco));
+                                                   // Linked documents count too, as in the start detection in
+                                                   // InizializeDocumentProperties.
+                                                   var vm = cmc.FindStartedBusinessApplication(d => DocumentPoco.IsCurrentOrLinkedDocument(d));
 
                                                    if (vm != null)
                                                    {
