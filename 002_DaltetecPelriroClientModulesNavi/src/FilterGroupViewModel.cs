@@ -357,9 +357,10 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 					// one per removed error, so HasErrors matches the sum of all lists.
 					List<object> orAdd = _Errors.GetOrAdd(propertyName, new List<object>());
 					for (int num = orAdd.Count - 1; num >= 0; num--) {
-						orAdd.RemoveAt(num);
 						Interlocked.Decrement(ref _TotalErrorCount);
 					}
+					orAdd = new List<object>();
+					_Errors[propertyName] = orAdd;
 					// Consumers are told right after clearing, so a property whose rules now all
 					// pass reports no errors even if no rule adds one.
 					Post(delegate {
@@ -373,7 +374,8 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 						object obj = item(value);
 						if (obj != null)
 						{
-							orAdd.Add(obj);
+							orAdd = new List<object>(orAdd) { obj };
+							_Errors[propertyName] = orAdd;
 							Interlocked.Increment(ref _TotalErrorCount);
 							Post(delegate
 							{
