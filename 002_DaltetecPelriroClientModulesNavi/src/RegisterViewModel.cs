@@ -203,9 +203,9 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
                     _ =>
                     {
                         // Renaming is refused for year registers and for registers whose parent
-                        // has no parent, i.e. entries at the top two levels. DocumentPoco and its
-                        // Parent must be set before CanExecute runs, or this throws.
-                        return !(this.IsYear) && (this.DocumentPoco.Parent.Parent != null);
+                        // has no parent, i.e. entries at the top two levels. DocumentPoco must be
+                        // set before CanExecute runs, or this throws.
+                        return !(this.IsYear) && (this.DocumentPoco.Parent != null) && (this.DocumentPoco.Parent.Parent != null);
                     });
                 }
                 return _RenameCommand;
