@@ -113,9 +113,8 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 
                     var baViewModel = dummyViewModel as IBusinessApplicationViewModel;
                     // baViewModel is null when the dummy view model is not an
-                    // IBusinessApplicationViewModel, so CanOpen would throw here before the type
-                    // check below.
-                    if (baViewModel.CanOpen())
+                    // IBusinessApplicationViewModel; then no properties view is created.
+                    if (baViewModel != null && baViewModel.CanOpen())
                     {
                         if (dummyViewModel is IBusinessApplicationViewModel
                             && dummyViewModel is ISupportsContextualViews)
