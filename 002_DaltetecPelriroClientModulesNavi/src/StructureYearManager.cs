@@ -194,9 +194,9 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 
             _ServiceLocator.InvokeOnUi(() =>
             {
-                // This can add a year that is already selected. It does not remove duplicates,
-                // unlike SelectYears with loadAdditional.
-                UpdateSelectedYears(_NavigationCmc.SelectedYears.Concat(new[] { year }).ToList());
+                // A year that is already selected is not added twice, as with SelectYears with
+                // loadAdditional.
+                UpdateSelectedYears(_NavigationCmc.SelectedYears.Concat(new[] { year }).Distinct().ToList());
                 UpdateRibbonControlSelectedItems();
                 _JahresauswahlDropDownViewModel.Reset();
             });
@@ -445,10 +445,12 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
                     return false;
 
                 case DialogResult.Ok: // YES / Jahr wurde erfolgreich übertragen
-                // Cancel, Ok and any other result all count as handled. The rebuild and the
-                // rollback are both skipped.
-                default:
+                    // Ok counts as handled. The rebuild and the rollback are both skipped.
                     return true;
+
+                // Cancel and any other result restore the previous selection.
+                default:
+                    return false;
             }
         }
       
