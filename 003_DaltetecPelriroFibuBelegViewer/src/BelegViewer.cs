@@ -120,7 +120,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
         {
             if (!IsValidFilename(file))
             {
-                return true;
+                return false;
             }
 
             // Uses the extended list, so .XML is accepted here regardless of portal settings; the
@@ -542,6 +542,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
 
             if (fileList.Length == 0)
             {
+                Documents.Clear();
                 return;
             }
 

@@ -106,6 +106,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
             Assert.True(viewer.AkzeptDatei(@"C:\Belege\Rechnung.PDF"));
             Assert.True(viewer.AkzeptDatei(@"\\server\belege\rechnung.xml"));
             Assert.False(viewer.AkzeptDatei(@"C:\Belege\setup.exe"));
+            Assert.False(viewer.AkzeptDatei("12345"));
         }
 
         [Fact]

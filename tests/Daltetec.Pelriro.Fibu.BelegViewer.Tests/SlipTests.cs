@@ -69,6 +69,21 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
         }
 
         [Fact]
+        public void PropertiesOkOnAnEmptyFolder_AfterAFullOne_WarnsAndKeepsTheDialogOpen()
+        {
+            string leer = Path.Combine(Ordner, "leer");
+            Directory.CreateDirectory(leer);
+            using (var dialog = new PropertiesForm(new ViewerProperties { Ordner = Ordner }, Mueller, Mandant, ViewMode.DocumentsFromFolder, Buchungsdatum))
+            {
+                dialog.Show();
+                Feld<TextBox>(dialog, "txtordnerStd").Text = leer;
+                Aufruf(dialog, "OkButton_Click", dialog, EventArgs.Empty);
+                Assert.True(dialog.Visible);
+            }
+            Assert.Contains(Meldungen, m => m.Contains("enthält keine gültigen Belege"));
+        }
+
+        [Fact]
         public void PropertiesWithoutFolder_WarnsUnderTheFolderModeCaption()
         {
             using (new PropertiesForm(new ViewerProperties(), Mueller, Mandant, ViewMode.DocumentsFromFolder, Buchungsdatum))
