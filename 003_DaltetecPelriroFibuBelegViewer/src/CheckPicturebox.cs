@@ -87,11 +87,15 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
         /// <param name="wert">der zu setzende Zustand</param>
         private void ChangeZustand(DocumentState wert)
         {
-            // Each call creates a new bitmap from the resource icon at the standard icon size.
+            // Each call creates a new bitmap from the resource icon at the standard icon size and
+            // disposes the one it replaces.
+            Image alt = this.pictureBox1.Image;
             if (wert == DocumentState.Merken)
                 this.pictureBox1.Image = Resources.ResourceManager.GetIcon(Resources.ImageConst.CheckOn, new Size(StdIconSize, StdIconSize)).ToBitmap();
             else
                 this.pictureBox1.Image = Resources.ResourceManager.GetIcon(Resources.ImageConst.CheckOff, new Size(StdIconSize, StdIconSize)).ToBitmap();
+            if (alt != null)
+                alt.Dispose();
         }
 
         /// <summary>
