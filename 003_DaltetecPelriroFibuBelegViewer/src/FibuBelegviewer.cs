@@ -233,7 +233,7 @@ public class FibuBelegviewer
 
     public bool ZeigeViewerProperty()
     {
-        PropertiesForm properties = new PropertiesForm(_Properties, _IdUser, _IdMandant, _ViewMode, _Buchungsdatum);
+        using PropertiesForm properties = new PropertiesForm(_Properties, _IdUser, _IdMandant, _ViewMode, _Buchungsdatum);
         properties.ShowDialog(new WindowWrapper(new IntPtr(_parentHandle)));
         if (properties.DialogResult == DialogResult.OK)
             return true;
