@@ -162,11 +162,17 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
       }
       var login = false;
       var ape = new APStarkeClass();
-      if (ape.Init(out string apErr))
+      try
       {
-        var inipath = GetArcStarkeIniPfad();
-        login = ape.Login(inipath, 0, UserDataStore.CurrentUserName, UserDataStore.CurrentUserPassword, false, ref apErr);
-        ape.Logout();
+        if (ape.Init(out string apErr))
+        {
+          var inipath = GetArcStarkeIniPfad();
+          login = ape.Login(inipath, 0, UserDataStore.CurrentUserName, UserDataStore.CurrentUserPassword, false, ref apErr);
+          ape.Logout();
+        }
+      }
+      finally
+      {
         COMHelper.Release(ape);
       }
       return login;
