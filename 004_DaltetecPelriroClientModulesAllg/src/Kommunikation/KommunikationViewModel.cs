@@ -166,9 +166,9 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.Kommunikation
         public override void Initialize(KommunikationPoco kommunikationPoco)
         {
             base.Initialize(kommunikationPoco);
-            Nummer = kommunikationPoco.Km_Nummer;
-            Bemerkung = kommunikationPoco.Km_Bemerkung;
-            Hn = kommunikationPoco.Km_Hauptflag == -1;
+            Nummer = kommunikationPoco != null ? kommunikationPoco.Km_Nummer : null;
+            Bemerkung = kommunikationPoco != null ? kommunikationPoco.Km_Bemerkung : null;
+            Hn = kommunikationPoco != null && kommunikationPoco.Km_Hauptflag == -1;
             SelectedKommunikationsmittel = Poco != null ? KommunikationsmittelItems.FirstOrDefault(v => v.Poco.Kom_Mitt_Id == kommunikationPoco.Kom_Mitt_Id) : KommunikationsmittelItems.FirstOrDefault();
             IsDirty = false;
         }
