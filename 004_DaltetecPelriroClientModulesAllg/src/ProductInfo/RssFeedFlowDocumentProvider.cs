@@ -221,7 +221,10 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.ProductInfo
                         section.AddParagraph(item.Title.Text, "ItemTitle");
 
                         //ggf. Summary hinzufügen
-                        section.AddParagraph(item.Summary.Text, "ItemDescription");
+                        if (item.Summary != null)
+                        {
+                            section.AddParagraph(item.Summary.Text, "ItemDescription");
+                        }
 
                         string encodedItemHtml = GetEncodedContent(item);
 
