@@ -1524,7 +1524,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Data
                     if (DateTime.TryParse(inifile.GetIniValue("Brexit", "Datum"), out brexit))
                     {
                         int year = _Context.Jahr;
-                        int month = _PropertyBroker.MonatBis;
+                        int month = Math.Min(_PropertyBroker.MonatBis, 12);
                         DateTime endphase = new DateTime(year, month, DateTime.DaysInMonth(year, month));
                         if (brexit.Day > 15)
                         {
