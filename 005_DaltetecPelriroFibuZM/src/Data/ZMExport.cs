@@ -545,7 +545,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Data
 
             foreach (ZMExportObjekt exportobjekt in _ExportObjekte)
             {
-                portaldatei.Add(exportobjekt.LaenderKennz + exportobjekt.USTIdNr + "," + (string.Format("{0:#.##}", exportobjekt.Betrag) + "," + exportobjekt.UmsatzArt_Alpha));
+                portaldatei.Add(exportobjekt.LaenderKennz + exportobjekt.USTIdNr + "," + (string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:#.##}", exportobjekt.Betrag) + "," + exportobjekt.UmsatzArt_Alpha));
             }
 
             string[] zeilen = new string[portaldatei.Count];
