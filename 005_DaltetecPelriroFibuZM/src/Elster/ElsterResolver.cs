@@ -508,7 +508,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Elster
             decimal rs = 0;
             if (this._ExportObjekte != null)
             {
-                foreach (ZMExportObjekt item in this._ExportObjekte)
+                foreach (ZMExportObjekt item in this._ExportObjekte.Take(1000))
                 {
                     rs = rs + item.Betrag;
                 }
