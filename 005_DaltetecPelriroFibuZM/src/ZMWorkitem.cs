@@ -1170,6 +1170,7 @@ namespace Daltetec.Pelriro.Fibu.ZM
                 formresult.Mandantname = GetMandantname();
                 formresult.Zeitraum = _MeldeZeitraum == 0 ? Context.Jahr.ToString() : ZeitraumProp.MeldeZeitraumText(_Zeitraum) + " " + Context.Jahr.ToString();
                 formresult.ShowDialog();
+                formresult.Dispose();
             }
         }
 

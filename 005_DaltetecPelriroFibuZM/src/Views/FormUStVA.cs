@@ -143,8 +143,8 @@ namespace Daltetec.Pelriro.Fibu.ZM.Views
             FormatGridView();
 
             // A new printing system gives the default page settings for the header width.
-            // CreateDocument builds the document once, here, after the grid is bound and
-            // formatted, so the document reflects the grid in that state.
+            // CreateDocument builds the document here, after the grid is bound and formatted;
+            // the xlsx export and the preview rebuild it so it reflects the current grid view.
             PrintingSystem ps = new PrintingSystem();
             _pageSize = ps.PageSettings.UsablePageSize;
             _printableLink = new PrintableComponentLink(ps);
@@ -198,7 +198,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Views
 
         /// <summary>
         /// Unlike the text and CSV buttons, this exports through the printable link rather than the
-        /// grid view, so it writes the document built at load.
+        /// grid view, so it rebuilds the link's document from the current grid view first.
         /// </summary>
         private void barButtonItemExportXlsx_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
@@ -208,11 +208,13 @@ namespace Daltetec.Pelriro.Fibu.ZM.Views
                 return;
             }
 
+            _printableLink.CreateDocument();
             _printableLink.ExportToXlsx(path);
         }
 
         private void barButtonItemPrintPreview_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
+            _printableLink.CreateDocument();
             _printableLink.ShowPreviewDialog();
         }
 
@@ -262,6 +264,16 @@ namespace Daltetec.Pelriro.Fibu.ZM.Views
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && _printableLink != null)
+            {
+                IDisposable printingSystem = _printableLink.PrintingSystem;
+                _printableLink.Dispose();
+                if (printingSystem != null)
+                {
+                    printingSystem.Dispose();
+                }
+                _printableLink = null;
             }
             base.Dispose(disposing);
         }
