@@ -153,6 +153,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Views
                     // already filled.
                     ListMeldungenDetail.InitializeGridData();
                     ListMeldungenDetail.ShowDialog();
+                    ListMeldungenDetail.Dispose();
                 }
             }
         }
