@@ -195,10 +195,10 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.Ansprechpartner
         {
             base.Initialize(ansprechpartnerPoco);
             this.SelectedGeschlecht = Poco != null ? GeschlechtItems.FirstOrDefault(v => v.Geschlecht == Poco.Person.diGeschlecht) : GeschlechtItems.FirstOrDefault();
-            this.Vorname = ansprechpartnerPoco.Personalie.Pl_Vorname;
-            this.Nachname = ansprechpartnerPoco.Personalie.Pl_Name;
-            this.IsStandartAnsprechspartner = ansprechpartnerPoco.IsStandartAnsprechspartner;
-            if (ansprechpartnerPoco.PersonKommunikations != null)
+            this.Vorname = ansprechpartnerPoco != null ? ansprechpartnerPoco.Personalie.Pl_Vorname : null;
+            this.Nachname = ansprechpartnerPoco != null ? ansprechpartnerPoco.Personalie.Pl_Name : null;
+            this.IsStandartAnsprechspartner = ansprechpartnerPoco != null && ansprechpartnerPoco.IsStandartAnsprechspartner;
+            if (ansprechpartnerPoco != null && ansprechpartnerPoco.PersonKommunikations != null)
             {
                 TelefonPoco = ansprechpartnerPoco.PersonKommunikations.Where(persKommunikation => persKommunikation.Kommunikation.Kom_Mitt_Id == 1).FirstOrDefault();
                 this.Telefon = TelefonPoco == null ? null : TelefonPoco.Kommunikation.Km_Nummer;
