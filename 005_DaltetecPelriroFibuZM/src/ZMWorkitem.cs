@@ -1922,8 +1922,8 @@ namespace Daltetec.Pelriro.Fibu.ZM
             {
                 var userSettings = new UserSettingsAccounting(Services.Get<Database>());
 
-                var firstDayOfMonth = _PropertyBroker.MonatVon == 0 ? new DateTime(Context.Jahr, 1, 1) : new DateTime(Context.Jahr, _PropertyBroker.MonatVon, 1);
-                var lastDayOfMonth = _PropertyBroker.MonatBis == 0 ? new DateTime(Context.Jahr, 12, 31) : new DateTime(Context.Jahr, _PropertyBroker.MonatBis, DateTime.DaysInMonth(Context.Jahr, _PropertyBroker.MonatBis));
+                var firstDayOfMonth = _PropertyBroker.MonatVon == 0 ? new DateTime(Context.Jahr, 1, 1) : new DateTime(Context.Jahr, Math.Min(_PropertyBroker.MonatVon, 12), 1);
+                var lastDayOfMonth = _PropertyBroker.MonatBis == 0 ? new DateTime(Context.Jahr, 12, 31) : new DateTime(Context.Jahr, Math.Min(_PropertyBroker.MonatBis, 12), DateTime.DaysInMonth(Context.Jahr, Math.Min(_PropertyBroker.MonatBis, 12)));
 
                 if (_PropertyBroker.Zustand != 4 && !userSettings.UserSettingsPreliminaryAccountingCheck(Context.PersonId, firstDayOfMonth, lastDayOfMonth, _PropertyBroker.BuchungsKreiseSQL, "Elsterausgabe", true, "Zusammenfassende Meldung"))
                 {
