@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Daltetec.Pelriro.Fibu.BelegViewer.Tests
 {
-    /// <summary>Settings dialog, folder locks and the archive filter, with the slips mended there.</summary>
-    public class SlipTests : Umgebung
+    /// <summary>Settings dialog, folder locks and the archive filter.</summary>
+    public class SettingsAndFolderLockTests : Umgebung
     {
         [Fact]
         public void ArchiveDocuments_FilterOnTheBookingMonthStoredAsNumber()

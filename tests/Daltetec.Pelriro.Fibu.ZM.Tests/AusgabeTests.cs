@@ -1,4 +1,4 @@
-// Jobs of issue 8: Online-Portal CSV and form-server XML through DataExport, ELMA5 staging,
+// Jobs: Online-Portal CSV and form-server XML through DataExport, ELMA5 staging,
 // comparison with the VAT return, booking through the booking machine, help.
 using System;
 using System.IO;
@@ -131,7 +131,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
                     u.Befehl("BuNeuE");
                     u.Liste.ActiveRow = u.Zeilen.Single(z => (string)z.Cells["Beleg"].Value == "AR-1002");
                     u.Befehl("BuKorr");
-                    // a view change disposes the machine; the same booking again needs a new one (slip 5)
+                    // a view change disposes the machine; the same booking again needs a new one
                     u.Befehl("NurUStIdNr");
                     u.Befehl("Einzelansicht");
                     u.Liste.ActiveRow = u.Zeilen.Single(z => (string)z.Cells["Beleg"].Value == "AR-1002");

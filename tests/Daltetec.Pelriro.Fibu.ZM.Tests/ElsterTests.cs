@@ -1,4 +1,4 @@
-// Jobs of issue 8 around ELSTER: plausibility check (error list, no errors), order list and direct
+// Jobs around ELSTER: plausibility check (error list, no errors), order list and direct
 // send on the stand-in, the reports made (list, detail), deleting the last report, the ERiC check, the log.
 using System;
 using System.IO;

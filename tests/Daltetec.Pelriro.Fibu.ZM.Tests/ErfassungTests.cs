@@ -1,4 +1,4 @@
-// Jobs of issue 8: manual capture (new, edit, delete, save, a refused country code) and the import
+// Jobs: manual capture (new, edit, delete, save, a refused country code) and the import
 // of a ZM XML file, both in the state "Erfassung / Import".
 using System;
 using System.IO;
@@ -46,7 +46,7 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
                 Assert.Equal(2, u.Zeilen.Count);
                 Assert.Equal(1500m.ToString("C2"), u.Kopf.HeaderControl(Kopf.Lieferungen));
 
-                // edit the first line: the list row takes the new amount, the year stays the document's (slip 3)
+                // edit the first line: the list row takes the new amount, the year stays the document's
                 var zeile = u.Zeilen.Single(z => (string)z.Cells["Umsatzsteuer-IdNr."].Value == "FR12345678901");
                 u.Liste.ActiveRow = zeile;
                 u.Befehl("Edit");

@@ -1,4 +1,4 @@
-// Jobs of issue 4: open the list with its header sums (year, quarter, month), switch the view,
+// Jobs: open the list with its header sums (year, quarter, month), switch the view,
 // refresh, command states, print, properties.
 using System;
 using System.IO;
