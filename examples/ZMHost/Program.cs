@@ -1,7 +1,7 @@
 // Start of the ZM work item (part 005) as its host does it: German culture, the database named
 // "Pelriro" in App.config, the Tampa stand-in's shell, and a ZMWorkitem for the client (PersonId)
 // and year given on the command line, with the document's ContextData.
-//     MONO_IOMAP=all xvfb-run -a mono ZMHost.exe 100 2024
+//     MONO_IOMAP=all xvfb-run -a mono ZMHost.exe 500 2024
 using System;
 using System.Data;
 using System.Globalization;
