@@ -244,8 +244,8 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 		{
 			// Several rules may share a property; all run in registration order and each non-null
 			// result becomes one error.
-			List<Func<object, object>> orAdd = _ValidationRules.GetOrAdd(propertyName, new List<Func<object, object>>());
-			orAdd.Add((object o) => rule((T)o));
+			List<Func<object, object>> rules = _ValidationRules.GetOrAdd(propertyName, new List<Func<object, object>>());
+			rules.Add((object o) => rule((T)o));
 		}
 
 		private event EventHandler<DataErrorsChangedEventArgs> _ErrorsChanged;
@@ -323,8 +323,8 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 			}
 			// One queue per property, so a new value for one property can cancel pending work for
 			// it without touching other properties.
-			TaskQueue orAdd = _ValidationQueue.GetOrAdd(propertyName, (string _) => new TaskQueue());
-			return orAdd.OptionalCancelAppendAsync(delegate(CancellationToken t)
+			TaskQueue queue = _ValidationQueue.GetOrAdd(propertyName, (string _) => new TaskQueue());
+			return queue.OptionalCancelAppendAsync(delegate(CancellationToken t)
 			{
 				Validate(t, propertyName, value);
 			});
@@ -355,12 +355,12 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 					}
 					// Old errors are cleared before the rules run, and the total count drops by
 					// one per removed error, so HasErrors matches the sum of all lists.
-					List<object> orAdd = _Errors.GetOrAdd(propertyName, new List<object>());
-					for (int num = orAdd.Count - 1; num >= 0; num--) {
+					List<object> errors = _Errors.GetOrAdd(propertyName, new List<object>());
+					for (int num = errors.Count - 1; num >= 0; num--) {
 						Interlocked.Decrement(ref _TotalErrorCount);
 					}
-					orAdd = new List<object>();
-					_Errors[propertyName] = orAdd;
+					errors = new List<object>();
+					_Errors[propertyName] = errors;
 					// Consumers are told right after clearing, so a property whose rules now all
 					// pass reports no errors even if no rule adds one.
 					Post(delegate {
@@ -374,8 +374,8 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 						object obj = item(value);
 						if (obj != null)
 						{
-							orAdd = new List<object>(orAdd) { obj };
-							_Errors[propertyName] = orAdd;
+							errors = new List<object>(errors) { obj };
+							_Errors[propertyName] = errors;
 							Interlocked.Increment(ref _TotalErrorCount);
 							Post(delegate
 							{
