@@ -356,9 +356,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
 					// Old errors are cleared before the rules run, and the total count drops by
 					// one per removed error, so HasErrors matches the sum of all lists.
 					List<object> errors = _Errors.GetOrAdd(propertyName, new List<object>());
-					for (int num = errors.Count - 1; num >= 0; num--) {
-						Interlocked.Decrement(ref _TotalErrorCount);
-					}
+					Interlocked.Add(ref _TotalErrorCount, -errors.Count);
 					errors = new List<object>();
 					_Errors[propertyName] = errors;
 					// Consumers are told right after clearing, so a property whose rules now all

@@ -1923,7 +1923,8 @@ namespace Daltetec.Pelriro.Fibu.ZM
                 var userSettings = new UserSettingsAccounting(Services.Get<Database>());
 
                 var firstDayOfMonth = _PropertyBroker.MonatVon == 0 ? new DateTime(Context.Jahr, 1, 1) : new DateTime(Context.Jahr, Math.Min(_PropertyBroker.MonatVon, 12), 1);
-                var lastDayOfMonth = _PropertyBroker.MonatBis == 0 ? new DateTime(Context.Jahr, 12, 31) : new DateTime(Context.Jahr, Math.Min(_PropertyBroker.MonatBis, 12), DateTime.DaysInMonth(Context.Jahr, Math.Min(_PropertyBroker.MonatBis, 12)));
+                var monatBis = Math.Min(_PropertyBroker.MonatBis, 12);
+                var lastDayOfMonth = monatBis == 0 ? new DateTime(Context.Jahr, 12, 31) : new DateTime(Context.Jahr, monatBis, DateTime.DaysInMonth(Context.Jahr, monatBis));
 
                 if (_PropertyBroker.Zustand != 4 && !userSettings.UserSettingsPreliminaryAccountingCheck(Context.PersonId, firstDayOfMonth, lastDayOfMonth, _PropertyBroker.BuchungsKreiseSQL, "Elsterausgabe", true, "Zusammenfassende Meldung"))
                 {
