@@ -26,7 +26,6 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
     {
       FilterCommand = new DelegateCommand<object>(ExecuteFilterCommand, CanExecuteFilterCommand);
       SelectedItems = new ObservableCollection<MultiSelectTreeGridItemViewModel>();
-      SelectedItems.CollectionChanged += OnSelectedItemsCollectionChanged;
     }
     #endregion Constructors
 
@@ -75,7 +74,17 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
       {
         if (_SelectedItems != value)
         {
+          if (_SelectedItems != null)
+          {
+            _SelectedItems.CollectionChanged -= OnSelectedItemsCollectionChanged;
+          }
+
           _SelectedItems = value;
+          if (_SelectedItems != null)
+          {
+            _SelectedItems.CollectionChanged += OnSelectedItemsCollectionChanged;
+          }
+
           RaisePropertyChanged(() => SelectedItems);
         }
       }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Microsoft.Practices.ServiceLocation;
 using Xunit;
@@ -98,7 +99,7 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
         }
 
         [Fact]
-        public void ClearingSelectedItemsDeselectsTheRows()
+        public void ClearingOrReplacingSelectedItemsKeepsTheRowsInStep()
         {
             _Tree.SelectionMode = MultiSelectTreeGridSelectionMode.Multiple;
             _Rows["A"].ToggleSelectCommand.Execute(null);
@@ -107,6 +108,11 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
             _Tree.SelectedItems.Clear();
 
             Assert.Equal(string.Empty, Selected());
+
+            _Tree.SelectedItems = new ObservableCollection<MultiSelectTreeGridItemViewModel>();
+            _Tree.SelectedItems.Add(_Rows["C"]);
+
+            Assert.Equal("C", Selected());
         }
 
         [Fact]
