@@ -420,7 +420,7 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
             PersistDocumentPoco(parent, null, entry, null, PersistAction.Create);
 
             // The navigation pane places the node and then sets the entry's parent (a parent already set would have
-            // to be a register view model there); without a pane the entry keeps its place in the structure.
+            // to be a register there); without a pane the entry keeps its place in the structure.
             entry.Parent = null;
             AddDocumentToFolderStructure?.Invoke(this, new AddDocumentToFolderStructureEventArgs(entry, parameters.DocumentLocation, reference, parameters.SelectDocumentInTree));
             if (entry.Parent == null)

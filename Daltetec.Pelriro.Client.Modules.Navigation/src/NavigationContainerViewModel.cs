@@ -218,9 +218,8 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
         // reference becomes the parent, and a document reference hands over its own parent.
         if (e.Document.Parent != null)
         {
-          // This cast requires the document's Parent to be a RegisterViewModelBase; any other type
-          // throws InvalidCastException.
-          parent = (RegisterViewModelBase)e.Document.Parent;
+          // The document's Parent is an entry of the structure; its register view model is the parent.
+          parent = (RegisterViewModelBase)NavigationCmc.FindViewModel(d => d.Equals(e.Document.Parent));
         }
         else if (refVm.DocumentPoco.FolderStructureType == FolderStructureType.Register
                  || refVm.DocumentPoco.FolderStructureType == FolderStructureType.FolderStructureRegister)
@@ -283,8 +282,8 @@ namespace Daltetec.Pelriro.Client.Modules.Navigation
     public override Task SetupAsync()
     {
       // Filling the company is queued only after base setup has completed, whether or not that
-      // setup failed.
-      return base.SetupAsync().ContinueWith(_ => TaskQueue.AppendAsync(FillCompanyAsync));
+      // setup failed; the returned task waits for both and carries a setup failure.
+      return base.SetupAsync().ContinueWith(setup => Task.WhenAll(setup, TaskQueue.AppendAsync(FillCompanyAsync))).Unwrap();
     }
 
     public override Task TeardownAsync()
