@@ -638,6 +638,7 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
                                 _CurrentFileType = FileType.ImageMultiplePages;
                                 _ShowControl(pictureEditViewer);
                                 _MultiPageImages.Clear();
+                                _MultiPageCurrentIndex = _MultiPageCurrentIndexDefault;
                                 // Each frame opens the file again and selects its own frame, so
                                 // every list entry is a separate Image fixed on one page.
                                 for (int frame = 0; frame < nrImages; frame++)
@@ -647,9 +648,8 @@ namespace Daltetec.Pelriro.Fibu.BelegViewer
                                     image.SelectActiveFrame(dimension, frame);
                                     _MultiPageImages.Add(image);
                                 }
-                                // Shows the first frame. This depends on _MultiPageCurrentIndex
-                                // differing from 0; otherwise the request counts as the page
-                                // already shown.
+                                // Shows the first frame; the index was reset above, so a frame 0 of
+                                // an earlier TIFF does not count as the page already shown.
                                 _LoadMultiPageImageToPictureEdit(0);
                             }
                             _CurrentFileName = fileName;
