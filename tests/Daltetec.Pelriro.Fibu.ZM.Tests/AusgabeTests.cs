@@ -52,6 +52,28 @@ namespace Daltetec.Pelriro.Fibu.ZM.Tests
         }
 
         [Fact]
+        public void Online_Portal_meldet_einen_Ordner_der_nicht_angelegt_werden_kann()
+        {
+            using (var u = ErstesQuartal())
+            {
+                string datei = Path.Combine(u.Ordner, "Portal");
+                File.WriteAllText(datei, string.Empty);
+                u.Standardantwort = DialogResult.Yes; // the folder is to be created
+                u.Beantworte(f => f.Name == "DataExport", f =>
+                {
+                    ZMUmgebung.Alle(f).Single(c => c.Name == "textBoxAusgabePfad").Text = Path.Combine(datei, "ZM_10100_I_2024.CSV");
+                    ((Button)ZMUmgebung.Alle(f).Single(c => c.Name == "buttonOk")).PerformClick();
+                    f.DialogResult = DialogResult.Cancel;
+                });
+
+                u.Befehl("//Elster.Online.Portal");
+
+                Assert.Contains(u.Gesehen, g => g.Contains("kann nicht verwendet werden"));
+                Assert.DoesNotContain(u.Gesehen, g => g.StartsWith("Fehler beim Antworten"));
+            }
+        }
+
+        [Fact]
         public void Formularserver_schreibt_die_XML_Datei()
         {
             using (var u = ErstesQuartal())

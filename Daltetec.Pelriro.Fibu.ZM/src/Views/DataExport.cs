@@ -311,36 +311,44 @@ namespace Daltetec.Pelriro.Fibu.ZM.Views
             }
             else
             {
-                System.IO.FileInfo fileInfo = new System.IO.FileInfo(textBoxAusgabePfad.Text);
-                _AusgabePfad = fileInfo.DirectoryName;
-                _AusgabeDatei = fileInfo.Name;
+                try
+                {
+                    System.IO.FileInfo fileInfo = new System.IO.FileInfo(textBoxAusgabePfad.Text);
+                    _AusgabePfad = fileInfo.DirectoryName;
+                    _AusgabeDatei = fileInfo.Name;
 
-                if (!System.IO.Directory.Exists(_AusgabePfad))
-                {
-                    message = "Der ausgewählte Datenpfad \n\n'" + _AusgabePfad + "'\n\nist nicht vorhanden.\n\nSoll das Verzeichnis angelegt werden?";
-                    if (System.Windows.Forms.MessageBox.Show(message, "Online Ausgabe Zusammenfassende Meldung", System.Windows.Forms.MessageBoxButtons.YesNo,
-                        System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1) == System.Windows.Forms.DialogResult.Yes)
+                    if (!System.IO.Directory.Exists(_AusgabePfad))
                     {
-                        System.IO.Directory.CreateDirectory(_AusgabePfad.ToString());
+                        message = "Der ausgewählte Datenpfad \n\n'" + _AusgabePfad + "'\n\nist nicht vorhanden.\n\nSoll das Verzeichnis angelegt werden?";
+                        if (System.Windows.Forms.MessageBox.Show(message, "Online Ausgabe Zusammenfassende Meldung", System.Windows.Forms.MessageBoxButtons.YesNo,
+                            System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1) == System.Windows.Forms.DialogResult.Yes)
+                        {
+                            System.IO.Directory.CreateDirectory(_AusgabePfad.ToString());
+                        }
+                        else
+                        {
+                            ret = false;
+                        }
+                        // Cleared so the closing message box does not repeat the question. If the user
+                        // declined, the method returns false without a further message.
+                        message = String.Empty;
                     }
-                    else
+                    else if (_AusgabeDatei == String.Empty || fileInfo.Extension == String.Empty)
                     {
-                        ret = false;
+                        message = "Sie haben keine Datei angegeben." + '\n' +
+                                  "Geben Sie einen vollständigen Pfad" + '\n' +
+                                  "einschließlich Dateinamen an.";
                     }
-                    // Cleared so the closing message box does not repeat the question. If the user
-                    // declined, the method returns false without a further message.
-                    message = String.Empty;
+                    else if (fileInfo.Extension.ToLower() != '.' + DateiErwerweiterung().ToLower())
+                    {
+                        message = "Die Dateierweiterung '" + fileInfo.Extension + "' ist ungültig." + '\n' +
+                                  "Es wird '." + DateiErwerweiterung() + "' erwartet.";
+                    }
                 }
-                else if (_AusgabeDatei == String.Empty || fileInfo.Extension == String.Empty)
+                catch (Exception ex)
                 {
-                    message = "Sie haben keine Datei angegeben." + '\n' +
-                              "Geben Sie einen vollständigen Pfad" + '\n' +
-                              "einschließlich Dateinamen an.";
-                }
-                else if (fileInfo.Extension.ToLower() != '.' + DateiErwerweiterung().ToLower())
-                {
-                    message = "Die Dateierweiterung '" + fileInfo.Extension + "' ist ungültig." + '\n' +
-                              "Es wird '." + DateiErwerweiterung() + "' erwartet.";
+                    // An unusable path text or a folder that cannot be created.
+                    message = "Der Ausgabepfad '" + textBoxAusgabePfad.Text + "' kann nicht verwendet werden." + '\n' + ex.Message;
                 }
             }
 
