@@ -43,6 +43,12 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.Tests
                 AnsprechpartnerPoco poco = liste.GetUpdatetPocos().Single();
                 Assert.Equal(new[] { "030 123", "anna@example.org" }, poco.PersonKommunikations.Select(k => k.Kommunikation.Km_Nummer));
                 Assert.Equal(3, poco.PersonKommunikations[1].Kommunikation.Kom_Mitt_Id);
+
+                // a stored gender other than 1 or 2 has no entry: no salutation
+                AnsprechpartnerPoco ohneGeschlecht = Mueller(false, null);
+                ohneGeschlecht.Person.diGeschlecht = 0;
+                zeile.Initialize(ohneGeschlecht);
+                Assert.Null(zeile.Anrede);
             });
         }
 

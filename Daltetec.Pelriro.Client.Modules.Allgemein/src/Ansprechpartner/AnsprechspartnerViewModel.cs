@@ -84,7 +84,7 @@ namespace Daltetec.Pelriro.Client.Modules.Allgemein.Ansprechpartner
         {
             get
             {
-                switch (SelectedGeschlecht.Geschlecht)
+                switch (SelectedGeschlecht?.Geschlecht)
                 { 
                     case 1:
                         return "Herr";
