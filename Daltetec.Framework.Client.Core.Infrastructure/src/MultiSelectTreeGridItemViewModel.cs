@@ -559,7 +559,17 @@ namespace Daltetec.Framework.Client.Core.Infrastructure
       {
         if (_Children != value)
         {
+          if (_Children != null)
+          {
+            _Children.CollectionChanged -= OnChildrenCollectionChanged;
+          }
+
           _Children = value;
+          if (_Children != null)
+          {
+            _Children.CollectionChanged += OnChildrenCollectionChanged;
+          }
+
           RaisePropertyChanged(() => Children);
         }
       }

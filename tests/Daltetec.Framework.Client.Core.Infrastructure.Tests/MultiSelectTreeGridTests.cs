@@ -79,6 +79,12 @@ namespace Daltetec.Framework.Client.Core.Infrastructure.Tests
 
             _Rows["B1"].IsSelected = false;
             Assert.Null(_Rows["B"].ChildrenSelection);
+
+            var b3 = new Row(new Host().Locator, _Tree, "B3");
+            _Rows["B"].Children = new ObservableCollection<MultiSelectTreeGridItemViewModel>();
+            _Rows["B"].Children.Add(b3);
+            b3.IsSelected = true;
+            Assert.True(_Rows["B"].ChildrenSelection);
         }
 
         [Fact]
